@@ -1,0 +1,46 @@
+using System;
+
+namespace TelveZa
+{
+  /// <summary>
+  /// Per-window settings for a stored document, kept as public fields.
+  /// </summary>
+  internal class InspectorProps
+  {
+    public string MSGFilePath;
+    public DateTime FileLastModification;
+    public string DOCID;
+    public int LOCATIONID;
+    public int Version;
+    public string ShortcutURL;
+    public bool IsInPST;
+    public string ShortcutENTRYID;
+    public string ShortcutStoreID;
+    public bool IsReadOnly;
+    public bool IsFromCache;
+    public string SpecialMessageForChild;
+    public bool IsCloseParent;
+    public bool IsSaveAsPressed;
+
+    /// <summary>
+    /// C# never calls this automatically, and it is private, so a new instance keeps default values
+    /// (null strings, LOCATIONID 0, IsReadOnly false) unless this runs.
+    /// </summary>
+    private void Class_Initialize()
+    {
+      this.MSGFilePath = "";
+      this.DOCID = "";
+      this.LOCATIONID = 1;
+      this.Version = 0;
+      this.ShortcutENTRYID = "";
+      this.ShortcutStoreID = "";
+      this.ShortcutURL = "";
+      this.IsReadOnly = true;
+      this.IsInPST = false;
+      this.IsFromCache = false;
+      this.SpecialMessageForChild = "";
+      this.IsCloseParent = false;
+      this.IsSaveAsPressed = false;
+    }
+  }
+}
