@@ -531,7 +531,7 @@ namespace TelveZa.Forms
         {
             try
             {
-                int docID = SelectedItemInfo.DOCID;
+                string docID = SelectedItemInfo.DOCID;
                 // The version is read before Close, while the selection is still available.
                 int version = (int)lvVersions.SelectedItems[0].Tag;
 
@@ -550,7 +550,7 @@ namespace TelveZa.Forms
 
         private void mnuCopy_Click(object sender, EventArgs e)
         {
-            int docID = SelectedItemInfo.DOCID;
+            string docID = SelectedItemInfo.DOCID;
             int version = (int)lvVersions.SelectedItems[0].Tag;
 
             CreateMailFromVersion(version);
@@ -569,7 +569,7 @@ namespace TelveZa.Forms
 
         private void cmdCreate_Click(object sender, EventArgs e)
         {
-            int docID = SelectedItemInfo.DOCID;
+            string docID = SelectedItemInfo.DOCID;
             int version = (int)lvVersions.SelectedItems[0].Tag;
 
             CreateMailFromVersion(version);
@@ -603,7 +603,7 @@ namespace TelveZa.Forms
 
         private void DisplayVersion()
         {
-            int docID = SelectedItemInfo.DOCID;
+            string docID = SelectedItemInfo.DOCID;
             int ver = (int)lvVersions.SelectedItems[0].Tag;
             Logging.DebugMessage("Version = " + ver, Logging.MsgTypes.msgDebug, "frmVersions.DisplayVersion");
 
@@ -644,7 +644,7 @@ namespace TelveZa.Forms
 
         private void cmdReplace_Click(object sender, EventArgs e)
         {
-            int docID = SelectedItemInfo.DOCID;
+            string docID = SelectedItemInfo.DOCID;
             int version = (int)lvVersions.SelectedItems[0].Tag;
 
             Close();

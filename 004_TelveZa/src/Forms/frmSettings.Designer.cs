@@ -28,7 +28,7 @@ namespace TelveZa.Forms
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.tbsOptions = new TelveZa.TabControlEx();
+			this.tbsOptions = new TelveZa.Forms.TabControlEx();
 			this.tabArchive = new System.Windows.Forms.TabPage();
 			this.CommandResetAll = new Nornenia.UI.RoundedButton();
 			this.sectionHeader3 = new Nornenia.UI.SectionHeader();
@@ -464,7 +464,7 @@ namespace TelveZa.Forms
 
 		#endregion
 
-		private TelveZa.TabControlEx tbsOptions;
+		private TelveZa.Forms.TabControlEx tbsOptions;
 		private System.Windows.Forms.TabPage tabArchive;
 		private System.Windows.Forms.TextBox tbArchiveServer;
 		private System.Windows.Forms.Label label3;
