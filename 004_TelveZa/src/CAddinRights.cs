@@ -7,13 +7,9 @@ using Microsoft.Office;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
 
-using Pam;
-using Pam.MapiProxy;
 using Nornenia.UI;
-using Pam.EasyClient;
 
 using TelveZa.Forms;
-using TelveZa.ExplorerExts;
 
 namespace TelveZa
 {

@@ -7,7 +7,6 @@ using System.Collections;
 using Outlook = Microsoft.Office.Interop.Outlook;
 using Redemption;
 using TelveZa.Classes;
-using Pam;
 
 namespace TelveZa
 {

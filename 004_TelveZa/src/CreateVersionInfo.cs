@@ -1,8 +1,5 @@
 using System.Windows.Forms;
 
-using Pam;
-using Pam.EasyClient;
-
 using Microsoft.Win32;
 using Microsoft.Office.Interop.Outlook;
 

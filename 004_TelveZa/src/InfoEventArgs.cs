@@ -9,6 +9,32 @@ namespace TelveZa
     /// </summary>
     public class InfoEventArgs : EventArgs
     {
+        /// <summary>
+        /// Notification IDs as BackgroundSync reads them. Synchronizer sends 1, 2 and 4 of them,
+        /// and also 0 (item progress), 6 (folder size) and 7 (item done); 3 and 5 it never sends.
+        /// </summary>
+        public static class NotificationIDs
+        {
+            public const int NOTIFY_INFORMATION = 1;
+            public const int NOTIFY_ERROR = 2;
+            public const int NOTIFY_DELETE = 3;
+            public const int NOTIFY_CACHE_STATUS = 4;
+            public const int NOTIFY_FULL = 5;
+        }
+
+        /// <summary>
+        /// Actions of NOTIFY_CACHE_STATUS; FOLDER_COUNT and MESSAGE_COUNT carry the count in
+        /// Sequence.
+        /// </summary>
+        public static class NotificationActions
+        {
+            public const int START = 0;
+            public const int FOLDER_COUNT = 1;
+            public const int MESSAGE_COUNT = 2;
+            public const int FINISH = 3;
+            public const int ABORT = 4;
+        }
+
         private int _id;
         private int _action;
         private int _sequence;

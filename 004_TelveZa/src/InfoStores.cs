@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Microsoft.Office.Interop.Outlook;
 using Outlook = Microsoft.Office.Interop.Outlook;
 using Redemption;
-using PAM4_UserInfo;
 using System.Web.Services.Protocols;
 
 #endregion
@@ -276,7 +275,7 @@ namespace TelveZa
 
             // The cache is consulted only when offline. A cache miss falls through to a live
             // resolution attempt.
-            if ((GlobalStuff.mStatus.mConnectionStatus == ConnectionStatus.csUnAvail) && GlobalStuff.cacheUserInfo)
+            if ((GlobalStuff.mStatus.mConnectionStatus == GlobalStuff.ConnectionModes.Disconnected) && GlobalStuff.cacheUserInfo)
             {
                 //Offine
                 Logging.DebugMessage("OFFLINE: " + storeID, Logging.MsgTypes.msgDebug, "InfoStores.GetMBXInfoEx");

@@ -7,11 +7,7 @@ using Microsoft.Office;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Outlook;
 
-using Pam;
 using Nornenia.UI;
-using Pam.EasyClient;
-
-using TelveZa.ExplorerExts;
 
 namespace TelveZa
 {

@@ -25,6 +25,21 @@ namespace TelveZa
         public const string msgInspFORWARD = "iMsgFORWARD";
         public const string msgInspREPLY = "iMsgREPLY";
         public const string msgInspREPLYALL = "iMsgREPLYALL";
+
+        /// <summary>
+        /// Bits OR-ed into CXInspector.InspectorFlags: CLOSED, REPLIED and MODIFIED are the bits
+        /// CXInspector reads as item closed, reply sent and message modified; the two property
+        /// bits are their own.
+        /// </summary>
+        public enum XInspectorFlags : long
+        {
+            CLOSED = 2,
+            REPLIED = 4,
+            MODIFIED = 64,
+            PROPERTY_CHANGED = 128,
+            PARENT_PROPERTY_CHANGED = 256
+        }
+
         /// <summary>
         /// Null until Init runs; FindXInspector, FindXInspectorEx and RemoveXInspector read it
         /// without a null check and throw if it is null.

@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using log4net;
 using Outlook = Microsoft.Office.Interop.Outlook;
 using TelveZa.Properties;
-using Pam.Tools;
-using Pam.Interfaces;
 
 namespace TelveZa
 {

@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using Microsoft.Office.Interop.Outlook;
 
-using Pam;
 using Nornenia.UI;
-using Pam.EasyClient;
 
 namespace TelveZa
 {

@@ -2,6 +2,7 @@ namespace TelveZa.Forms {
 	using System;
 	using System.ComponentModel;
 	using System.Windows.Forms;
+	using Nornenia.UI;
 	
 	internal partial class frmInfo : PamFormEx
 	{

@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Drawing;
+using Nornenia.UI;
 
 namespace TelveZa.Forms
 {

@@ -5,6 +5,7 @@ namespace TelveZa.Forms
 	using System;
 	using System.Collections.Generic;
 	using System.Drawing;
+	using Nornenia.UI;
 
 	/// <summary>
 	/// Dialog that shows a message and icon above a list of folder limit details. Set the

@@ -5,7 +5,7 @@ namespace TelveZa.Forms
 
     public class frmOFT : Nornenia.UI.PamFormEx
     {
-        private delegate void DelegateNotify(Redemption.InfoEventArgs notifyInfo, int lFolderCount, int lMessageCount);
+        private delegate void DelegateNotify(InfoEventArgs notifyInfo, int lFolderCount, int lMessageCount);
         public delegate void DelegateVoid();
 
         System.ComponentModel.IContainer components;
@@ -579,7 +579,7 @@ namespace TelveZa.Forms
             this.SwitchDetails(!this.mDetailsVisible);
         }
 
-        public void OnNotify(Redemption.InfoEventArgs notifyInfo, int lFolderCount, int lMessageCount)
+        public void OnNotify(InfoEventArgs notifyInfo, int lFolderCount, int lMessageCount)
         {
             if (InvokeRequired)
             {
@@ -697,7 +697,7 @@ namespace TelveZa.Forms
                         item = this.ListViewErrors.Items.Add(InternTxt.txtOFTCompleted);
                     else
                     {
-                        if ((notifyInfo.Action == (int)Redemption.OfflineFolderSyncActionEnum.ofOFTInfo) && notifyInfo.Info != null)
+                        if ((notifyInfo.Action == 0) && notifyInfo.Info != null)
                         {
                             ctrlDivider_lbl.Text = "/";
 
