@@ -18,7 +18,7 @@ namespace TelveZa
     {
         #region Globals
 
-        private GlobalStuff.AddinModes      mAddinModeX;
+        internal GlobalStuff.AddinModes      mAddinModeX;
 
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace TelveZa
   using Microsoft.VisualStudio.Tools.Applications.Runtime;
 
 
-  internal class CXInspector
+  internal partial class CXInspector
   {
 
     #region CONSTANTS

@@ -180,7 +180,7 @@ namespace TelveZa
                 {
                     try
                     {
-                        if (GlobalStuff.mOutlookVersion == Misc.OutlookVersions.Outlook2003)
+                        if (GlobalStuff.mOutlookVersion == GlobalStuff.OutlookVersions.OL2003)
                         {
                             GlobalStuff.mRDOSession.Logon(null, null, false, false, null, true);
                         }

@@ -137,7 +137,7 @@ namespace TelveZa
             var systemType = item.GetType();
             string temp = systemType.InvokeMember("messageClass",
                                                   BindingFlags.Public | BindingFlags.GetProperty |
-                                                  BindingFlags.GetField, null, item, arg).ToString();
+                                                  BindingFlags.GetField | BindingFlags.Instance | BindingFlags.IgnoreCase, null, item, arg).ToString();
 
             if (temp.IndexOf(".PamMessage", StringComparison.InvariantCultureIgnoreCase) > 0 && 
                 temp.IndexOf("Report", StringComparison.InvariantCultureIgnoreCase) < 0)
@@ -154,7 +154,7 @@ namespace TelveZa
             object[] arg = {  };
             var systemType = item.GetType();
             return systemType.InvokeMember(member,
-                                                  BindingFlags.Public | BindingFlags.GetProperty | BindingFlags.GetField,
+                                                  BindingFlags.Public | BindingFlags.GetProperty | BindingFlags.GetField | BindingFlags.Instance | BindingFlags.IgnoreCase,
                                                   null, item, arg);
         }
 
