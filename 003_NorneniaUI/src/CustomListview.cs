@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Windows.Forms;
 
@@ -93,6 +95,7 @@ namespace Nornenia.UI
             // parse, so nothing changes.
             string[] columns = value.Split(',');
             int val;
+            List<KeyValuePair<int, int>> displayIndexes = new List<KeyValuePair<int, int>>();
             for (int i = 0; i < Columns.Count; i++)
             {
                 // Entries beyond the column count are ignored, and missing or non-numeric entries
@@ -105,11 +108,16 @@ namespace Nornenia.UI
                     }
                     else if (CustomProperties.DisplayIndexes.Equals(cp))
                     {
-                        // Each assignment moves one column and shifts the others' display indexes,
-                        // so entries are applied in column order, left to right.
-                        Columns[i].DisplayIndex = val;
+                        displayIndexes.Add(new KeyValuePair<int, int>(i, val));
                     }
                 }
+            }
+            // Each assignment moves one column and shifts the others' display indexes, so the
+            // entries are applied from the leftmost target position on: each column then stays
+            // where it was put.
+            foreach (KeyValuePair<int, int> entry in displayIndexes.OrderBy(e => e.Value))
+            {
+                Columns[entry.Key].DisplayIndex = entry.Value;
             }
         }
 
