@@ -160,6 +160,16 @@ namespace TelveZa.Properties {
         /// <summary>
         ///   Ищет локализованный ресурс типа System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap binoculars_48 {
+            get {
+                object obj = ResourceManager.GetObject("binoculars_48", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованный ресурс типа System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap cache_folder {
             get {
                 object obj = ResourceManager.GetObject("cache_folder", resourceCulture);
@@ -340,6 +350,26 @@ namespace TelveZa.Properties {
         /// <summary>
         ///   Ищет локализованный ресурс типа System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap files_refresh_48 {
+            get {
+                object obj = ResourceManager.GetObject("files_refresh_48", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованный ресурс типа System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap flood_mail_48 {
+            get {
+                object obj = ResourceManager.GetObject("flood_mail_48", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованный ресурс типа System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap folder_check {
             get {
                 object obj = ResourceManager.GetObject("folder_check", resourceCulture);
@@ -360,9 +390,29 @@ namespace TelveZa.Properties {
         /// <summary>
         ///   Ищет локализованный ресурс типа System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap gear_48 {
+            get {
+                object obj = ResourceManager.GetObject("gear_48", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованный ресурс типа System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap inbox {
             get {
                 object obj = ResourceManager.GetObject("inbox", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованный ресурс типа System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap info_48 {
+            get {
+                object obj = ResourceManager.GetObject("info_48", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -604,6 +654,21 @@ namespace TelveZa.Properties {
             get {
                 object obj = ResourceManager.GetObject("restore_mask", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Ищет локализованную строку, похожую на &lt;?xml version=&quot;1.0&quot; encoding=&quot;UTF-8&quot;?&gt;
+        ///&lt;customUI xmlns=&quot;http://schemas.microsoft.com/office/2009/07/customui&quot; onLoad=&quot;OnLoad&quot;&gt;
+        ///  &lt;ribbon&gt;
+        ///    &lt;tabs&gt;
+        ///      &lt;tab id=&quot;MyTab&quot; getLabel=&quot;GetLabel&quot; getVisible=&quot;GetEnableTab&quot;&gt;
+        ///        &lt;group id=&quot;grArchive&quot; getLabel=&quot;GetLabel&quot; getVisible=&quot;GetVisible&quot;&gt;
+        ///         [остаток строки не уместился]&quot;;.
+        /// </summary>
+        internal static string RibbonPam4Exchange {
+            get {
+                return ResourceManager.GetString("RibbonPam4Exchange", resourceCulture);
             }
         }
         
