@@ -364,7 +364,7 @@ namespace TelveZa
                         string offlineSyncFail_Title = InternTxt.InternationalizeValue("503");
                         //Message Box text
                         string offlineSyncFail_text = InternTxt.InternationalizeValue("504");
-                        PamMsgBox.Show(offlineSyncFail_Title, offlineSyncFail_text, MessageBoxButtons.OK,  MessageBoxIcon.Exclamation);
+                        PamMsgBox.Show(offlineSyncFail_text, offlineSyncFail_Title, MessageBoxButtons.OK,  MessageBoxIcon.Exclamation);
                     }
                     // Opens the window after a sync has been started, unless the branch above
                     // already created it. It is shown even when starting the sync failed.
