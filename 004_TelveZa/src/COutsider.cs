@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Office.Interop.Outlook;
 using Redemption;
+using MAPIFolder = Microsoft.Office.Interop.Outlook.MAPIFolder;
 using log4net;
 using System.IO;
 using System.Diagnostics;

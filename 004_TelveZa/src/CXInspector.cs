@@ -1948,8 +1948,7 @@ namespace TelveZa
           if (string.IsNullOrEmpty(((Outlook.PostItem)currItem).EntryID) == false) {
               Logging.DebugMessage("Save using Redemption", Logging.MsgTypes.msgDebug, "XInspectorEventHandlers.OnMessageClose");
               wasRedemptionUsed = true;
-              Type typeRedemption = Type.GetTypeFromProgID("MyDll.MySafePostItem");
-              Redemption.SafePostItem tmpItemR = (Redemption.SafePostItem)Activator.CreateInstance(typeRedemption);
+              Redemption.SafePostItem tmpItemR = (Redemption.SafePostItem)Microsoft.VisualBasic.Interaction.CreateObject("MyDll.MySafePostItem");
               tmpItemR.Item = currItem;
               if (GlobalStuff.mUSEUNICODEMSG) {
                 Logging.DebugMessage("Saving UNICODE MSG", Logging.MsgTypes.msgDebug, "XInspectorEventHandlers.OnMessageClose");
@@ -1963,8 +1962,7 @@ namespace TelveZa
           if (string.IsNullOrEmpty(((Outlook.AppointmentItem)currItem).EntryID) == false) {
               Logging.DebugMessage("Save using Redemption", Logging.MsgTypes.msgDebug, "XInspectorEventHandlers.OnMessageClose");
               wasRedemptionUsed = true;
-              Type typeRedemption = Type.GetTypeFromProgID("MyDll.MySafeAppointmentItem");
-              Redemption.SafeAppointmentItem tmpItemR = (Redemption.SafeAppointmentItem)Activator.CreateInstance(typeRedemption);
+              Redemption.SafeAppointmentItem tmpItemR = (Redemption.SafeAppointmentItem)Microsoft.VisualBasic.Interaction.CreateObject("MyDll.MySafeAppointmentItem");
               tmpItemR.Item = currItem;
               if (GlobalStuff.mAllServerSettings.mUSEUNICODEMSG) {
                 Logging.DebugMessage("Saving UNICODE MSG", Logging.MsgTypes.msgDebug, "XInspectorEventHandlers.OnMessageClose");
@@ -1978,8 +1976,7 @@ namespace TelveZa
           if ( string.IsNullOrEmpty(((Outlook.TaskItem)currItem).EntryID) == false) {
               Logging.DebugMessage("Save using Redemption", Logging.MsgTypes.msgDebug, "XInspectorEventHandlers.OnMessageClose");
               wasRedemptionUsed = true;
-              Type typeRedemption = Type.GetTypeFromProgID("MyDll.MySafeTaskItem");
-              Redemption.SafeTaskItem tmpItemR = (Redemption.SafeTaskItem)Activator.CreateInstance(typeRedemption);
+              Redemption.SafeTaskItem tmpItemR = (Redemption.SafeTaskItem)Microsoft.VisualBasic.Interaction.CreateObject("MyDll.MySafeTaskItem");
               tmpItemR.Item = currItem;
               if (GlobalStuff.mAllServerSettings.mUSEUNICODEMSG) {
                 Logging.DebugMessage("Saving UNICODE MSG", Logging.MsgTypes.msgDebug, "XInspectorEventHandlers.OnMessageClose");
@@ -1993,8 +1990,7 @@ namespace TelveZa
           if (string.IsNullOrEmpty(((Outlook.ContactItem)currItem).EntryID) == false) {
               Logging.DebugMessage("Save using Redemption", Logging.MsgTypes.msgDebug, "XInspectorEventHandlers.OnMessageClose");
               wasRedemptionUsed = true;
-              Type typeRedemption = Type.GetTypeFromProgID("MyDll.MySafeContactItem");
-              Redemption.SafeContactItem tmpItemR = (Redemption.SafeContactItem)Activator.CreateInstance(typeRedemption);
+              Redemption.SafeContactItem tmpItemR = (Redemption.SafeContactItem)Microsoft.VisualBasic.Interaction.CreateObject("MyDll.MySafeContactItem");
               tmpItemR.Item = currItem;
               if (GlobalStuff.mAllServerSettings.mUSEUNICODEMSG) {
                 Logging.DebugMessage("Saving UNICODE MSG", Logging.MsgTypes.msgDebug, "XInspectorEventHandlers.OnMessageClose");
@@ -2010,8 +2006,7 @@ namespace TelveZa
             if (string.IsNullOrEmpty(((Outlook.MailItem)currItem).EntryID) == false) {
                 Logging.DebugMessage("Save using Redemption", Logging.MsgTypes.msgDebug, "XInspectorEventHandlers.OnMessageClose");
                 wasRedemptionUsed = true;
-                Type typeRedemption = Type.GetTypeFromProgID("MyDll.MySafeMailItem");
-                Redemption.SafeMailItem tmpItemR = (Redemption.SafeMailItem)Activator.CreateInstance(typeRedemption);
+                Redemption.SafeMailItem tmpItemR = (Redemption.SafeMailItem)Microsoft.VisualBasic.Interaction.CreateObject("MyDll.MySafeMailItem");
                 tmpItemR.Item = currItem;
                 if (GlobalStuff.mAllServerSettings.mUSEUNICODEMSG) {
                   Logging.DebugMessage("Saving UNICODE MSG", Logging.MsgTypes.msgDebug, "XInspectorEventHandlers.OnMessageClose");

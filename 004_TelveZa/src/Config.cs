@@ -791,10 +791,9 @@ namespace TelveZa
         {
             string szResult = "";
 
-            // Activator.CreateInstance throws when the ProgID is not registered, and that happens
+            // CreateObject throws when the ProgID is not registered, and that happens
             // outside the try below. The caller's catch in LoadCache handles it.
-            Type tPlace = Type.GetTypeFromProgID("MyDll.MyMAPIUtils");
-            Redemption.MAPIUtils MAPIUtils = (Redemption.MAPIUtils)Activator.CreateInstance(tPlace);
+            Redemption.MAPIUtils MAPIUtils = (Redemption.MAPIUtils)Microsoft.VisualBasic.Interaction.CreateObject("MyDll.MyMAPIUtils");
             try
             {
                 szResult = MAPIUtils.CurrentProfileName;
@@ -1006,8 +1005,7 @@ namespace TelveZa
         {
             // The home MTA field is empty when the session has no network server. That empty value
             // is what marks the session as offline.
-            Type sType = Type.GetTypeFromProgID("MyDll.MySafeCurrentUser");
-            Redemption.SafeCurrentUser safeUSer = (Redemption.SafeCurrentUser)Activator.CreateInstance(sType);
+            Redemption.SafeCurrentUser safeUSer = (Redemption.SafeCurrentUser)Microsoft.VisualBasic.Interaction.CreateObject("MyDll.MySafeCurrentUser");
 
             string strNetworkServer = (safeUSer.Fields[Redemption.CdoPropTag.PR_EMS_AB_HOME_MTA]).ToString();
             // Cleanup runs before the result is checked, so the COM object is released on both

@@ -173,8 +173,7 @@ namespace TelveZa
 
             if (GlobalStuff.mRDOSession == null)
             {
-                Type loType = Type.GetTypeFromProgID("MyDll.MyRDOSession");
-                GlobalStuff.mRDOSession = (RDOSession)Activator.CreateInstance(loType);
+                GlobalStuff.mRDOSession = (RDOSession)Microsoft.VisualBasic.Interaction.CreateObject("MyDll.MyRDOSession");
 
                 if (GlobalStuff.mRDOSession != null)
                 {

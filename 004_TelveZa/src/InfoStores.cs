@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Microsoft.Office.Interop.Outlook;
 using Outlook = Microsoft.Office.Interop.Outlook;
 using Redemption;
+using MAPIFolder = Microsoft.Office.Interop.Outlook.MAPIFolder;
 using System.Web.Services.Protocols;
 
 #endregion

@@ -351,10 +351,9 @@ namespace TelveZa
               folderLimit *= 1048576;//1 MB
             }
 
-            //Create MAPIFolder ActiveX object using Type object and CreateInstance.
+            //Create MAPIFolder ActiveX object by its ProgID.
 
-            Type folderApiType = Type.GetTypeFromProgID("MyDll.MyMAPIFolder");
-            MAPIFolder ourFolder = (MAPIFolder)Activator.CreateInstance(folderApiType);
+            MAPIFolder ourFolder = (MAPIFolder)Microsoft.VisualBasic.Interaction.CreateObject("MyDll.MyMAPIFolder");
             //Initialize the object by using the proper Outlook folder object got from COfflineSettings
             ourFolder.Item = folder.FolderObject;
 
@@ -385,8 +384,7 @@ namespace TelveZa
             if (numOfOutlookItemsInFolder > 0)
             {
               #region DETECT CHANGE
-              Type tblApiType = Type.GetTypeFromProgID("MyDll.MyMAPITable");
-              MAPITable ourTable = (MAPITable)Activator.CreateInstance(tblApiType);
+              MAPITable ourTable = (MAPITable)Microsoft.VisualBasic.Interaction.CreateObject("MyDll.MyMAPITable");
               TableFilter filter = null;
               RestrictionProperty restrictProp = null;
 
@@ -577,8 +575,7 @@ namespace TelveZa
               if (Outitems == null)
                 throw new Exception("Failed to read folder items.");
 
-              Type tblApiType = Type.GetTypeFromProgID("MyDll.MyMAPITable");
-              MAPITable ourTable = (MAPITable)Activator.CreateInstance(tblApiType);
+              MAPITable ourTable = (MAPITable)Microsoft.VisualBasic.Interaction.CreateObject("MyDll.MyMAPITable");
               IMessageItem ommsg = (IMessageItem)Outitems.GetFirst();
               if (ommsg == null)
                 continue;
