@@ -75,7 +75,7 @@ namespace MailStore
         public List<Recipient> Recipients { get; } = new List<Recipient>();
         public List<Attachment> Attachments { get; } = new List<Attachment>();
 
-        string FilePath
+        public string FilePath
         {
             get { return Path.Combine(Folder.Directory, EntryID + Extension); }
         }
