@@ -311,7 +311,7 @@ namespace TelveZa
                                 Logging.DebugMessage("DownloadAndProcess started.", Logging.MsgTypes.msgDebug, "ThisAddIn.Inspectors_NewInspector");
                                 // The entry ID and the mailbox store ID are passed, so the archive
                                 // downloads the item instead of the local stub being shown.
-                                GlobalStuff.g_Outsider.DownloadAndProcess(entryID, GlobalStuff.mMailboxStoreENTRYID, "iMsgOPEN");
+                                GlobalStuff.g_Outsider.DownloadAndProcess(entryID, GlobalStuff.mMailboxStoreENTRYID, "iMsgOPEN", 0, false);
                                 Logging.DebugMessage("DownloadAndProcess finished.", Logging.MsgTypes.msgDebug, "ThisAddIn.Inspectors_NewInspector");
                             }
                             Logging.DebugMessage("Message was processed", Logging.MsgTypes.msgDebug, "ThisAddIn.Inspectors_NewInspector");
@@ -344,7 +344,7 @@ namespace TelveZa
                         {
                             string id = MAIN.GetDOCIDFromItem(props);
                             int lid = MAIN.GetLocationIDFromItem(props);
-                            GlobalStuff.g_Outsider.DownloadAndProcess(id, lid, "iMsgOPEN");
+                            GlobalStuff.g_Outsider.DownloadAndProcess(id, lid, "iMsgOPEN", 0);
                         }
                         Logging.DebugMessage("Special inspector = Creating CXInspector to regular inspector", Logging.MsgTypes.msgDebug, "ThisAddIn.Inspectors_NewInspector");
                         ii = new CInspectorInfo();
