@@ -67,9 +67,9 @@ namespace TelveZa
                 }
                 else
                 {
-                    // The server is contacted only from the Disconnected state. Any other state
+                    // The server is contacted only while Outlook is online. Any other state
                     // leaves the add-in Offline without a server call.
-                    if (GlobalStuff.mStatus.mConnectionStatus == GlobalStuff.ConnectionModes.Disconnected)
+                    if (GlobalStuff.mStatus.mConnectionStatus == GlobalStuff.ConnectionModes.Online)
                     {
                         Result = ConnectToExchangePAM();
 
