@@ -232,7 +232,8 @@ namespace TelveZa
                     props = inspectorMailItem.UserProperties;
                     // The typed reference is released here; inspectorItem is released again in
                     // finally, since the cast and the object variable are separate references.
-                    Marshal.ReleaseComObject(inspectorMailItem);
+                    if (Marshal.IsComObject(inspectorMailItem))
+                        Marshal.ReleaseComObject(inspectorMailItem);
                     inspectorMailItem = null;
                 }
                 else if (inspectorItem is Outlook.AppointmentItem)
@@ -243,7 +244,8 @@ namespace TelveZa
                     receivedDate = inspectorMailItem.CreationTime;
                     messageClass = inspectorMailItem.MessageClass;
                     props = inspectorMailItem.UserProperties;
-                    Marshal.ReleaseComObject(inspectorMailItem);
+                    if (Marshal.IsComObject(inspectorMailItem))
+                        Marshal.ReleaseComObject(inspectorMailItem);
                     inspectorMailItem = null;
                 }
                 else if (inspectorItem is Outlook.TaskItem)
@@ -254,7 +256,8 @@ namespace TelveZa
                     receivedDate = inspectorMailItem.CreationTime;
                     messageClass = inspectorMailItem.MessageClass;
                     props = inspectorMailItem.UserProperties;
-                    Marshal.ReleaseComObject(inspectorMailItem);
+                    if (Marshal.IsComObject(inspectorMailItem))
+                        Marshal.ReleaseComObject(inspectorMailItem);
                     inspectorMailItem = null;
                 }
                 else if (inspectorItem is Outlook.ContactItem)
@@ -265,7 +268,8 @@ namespace TelveZa
                     receivedDate = inspectorMailItem.CreationTime;
                     messageClass = inspectorMailItem.MessageClass;
                     props = inspectorMailItem.UserProperties;
-                    Marshal.ReleaseComObject(inspectorMailItem);
+                    if (Marshal.IsComObject(inspectorMailItem))
+                        Marshal.ReleaseComObject(inspectorMailItem);
                     inspectorMailItem = null;
                 }
                 else if (inspectorItem is Outlook.PostItem)
@@ -276,7 +280,8 @@ namespace TelveZa
                     receivedDate = inspectorMailItem.CreationTime;
                     messageClass = inspectorMailItem.MessageClass;
                     props = inspectorMailItem.UserProperties;
-                    Marshal.ReleaseComObject(inspectorMailItem);
+                    if (Marshal.IsComObject(inspectorMailItem))
+                        Marshal.ReleaseComObject(inspectorMailItem);
                     inspectorMailItem = null;
                 }
 
@@ -385,7 +390,8 @@ namespace TelveZa
             {
                 if (inspectorItem != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(inspectorItem);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(inspectorItem))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(inspectorItem);
                     inspectorItem = null;
                 }
 
@@ -407,7 +413,8 @@ namespace TelveZa
 
                 if (props != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(props);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(props))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(props);
                     props = null;
                 }
                 Inspector = null;
