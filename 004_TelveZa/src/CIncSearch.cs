@@ -194,7 +194,7 @@ namespace TelveZa
                     // On the first call the shared cache is seeded with the default Windows
                     // credentials. Later calls reuse that cache and add an NTLM entry only for
                     // addresses it lacks.
-                    GlobalStuff.netCreds = CredentialCache.DefaultCredentials as NetworkCredential;
+                    GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                     GlobalStuff.creds = new CredentialCache();
                     GlobalStuff.creds.Add(new System.Uri(url_with_auth), "NTLM", GlobalStuff.netCreds);
                 }

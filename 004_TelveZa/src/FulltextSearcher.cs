@@ -176,7 +176,7 @@ namespace TelveZa
                     }
                     else
                     {
-                        GlobalStuff.netCreds = CredentialCache.DefaultCredentials as NetworkCredential;
+                        GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                         GlobalStuff.creds = new CredentialCache();
                         GlobalStuff.creds.Add(new Uri(url), "NTLM", GlobalStuff.netCreds);
                     }
@@ -437,7 +437,7 @@ namespace TelveZa
                     }
                     else
                     {
-                        GlobalStuff.netCreds = CredentialCache.DefaultCredentials as NetworkCredential;
+                        GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                         GlobalStuff.creds = new CredentialCache();
                         GlobalStuff.creds.Add(new Uri(url), "NTLM", GlobalStuff.netCreds);
                     }

@@ -61,7 +61,7 @@ namespace TelveZa
                     {
                         // netCreds is captured once from the default Windows credentials and
                         // reused for every later address added to the cache.
-                        GlobalStuff.netCreds = CredentialCache.DefaultCredentials as NetworkCredential;
+                        GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                         GlobalStuff.creds = new CredentialCache();
                         GlobalStuff.creds.Add(new Uri(webAddress), "NTLM", GlobalStuff.netCreds);
                     }
@@ -335,7 +335,7 @@ namespace TelveZa
                     }
                     else
                     {
-                        GlobalStuff.netCreds = CredentialCache.DefaultCredentials as NetworkCredential;
+                        GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                         GlobalStuff.creds = new CredentialCache();
                         GlobalStuff.creds.Add(new Uri(webAddress), "NTLM", GlobalStuff.netCreds);
                     }

@@ -231,6 +231,16 @@ namespace TelveZa
         static public System.Net.CredentialCache creds;
         static public System.Net.NetworkCredential netCreds;
 
+        /// <summary>
+        /// The logged-on user's credentials for the NTLM entries of creds. Mono's CredentialCache
+        /// refuses the default credentials for every scheme, so there an empty credential stands
+        /// for them and the server answers anonymously.
+        /// </summary>
+        static public System.Net.NetworkCredential DefaultNetCreds
+        {
+            get { return Type.GetType("Mono.Runtime") == null ? System.Net.CredentialCache.DefaultCredentials as System.Net.NetworkCredential : new System.Net.NetworkCredential(); }
+        }
+
         //added for detailed information in Connect C
         static public string mConnectionErrorMessage = "";
         static public string mConnectionErrorStackTrace = "";

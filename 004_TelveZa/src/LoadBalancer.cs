@@ -717,7 +717,7 @@ namespace TelveZa
                     }
                     else
                     {
-                        GlobalStuff.netCreds = System.Net.CredentialCache.DefaultCredentials as System.Net.NetworkCredential;
+                        GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                         GlobalStuff.creds = new System.Net.CredentialCache();
                         GlobalStuff.creds.Add(new Uri(strURL), "NTLM", GlobalStuff.netCreds);
                     }

@@ -77,7 +77,7 @@ namespace TelveZa
                     }
                     else
                     {
-                        GlobalStuff.netCreds = CredentialCache.DefaultCredentials as NetworkCredential;
+                        GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                         GlobalStuff.creds = new CredentialCache();
                         GlobalStuff.creds.Add(new Uri(url), "NTLM", GlobalStuff.netCreds);
                     }
@@ -540,7 +540,7 @@ namespace TelveZa
                 }
                 else
                 {
-                    GlobalStuff.netCreds = CredentialCache.DefaultCredentials as NetworkCredential;
+                    GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                     GlobalStuff.creds = new CredentialCache();
                     GlobalStuff.creds.Add(new Uri(url), "NTLM", GlobalStuff.netCreds);
                 }

@@ -655,7 +655,7 @@ namespace TelveZa
                 }
                 else
                 {
-                    GlobalStuff.netCreds = CredentialCache.DefaultCredentials as System.Net.NetworkCredential;
+                    GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                     GlobalStuff.creds = new CredentialCache();
                     GlobalStuff.creds.Add(new Uri(sCache), "NTLM", GlobalStuff.netCreds);
                 }

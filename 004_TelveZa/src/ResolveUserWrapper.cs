@@ -61,7 +61,7 @@ namespace TelveZa
                     {
                         // The first call seeds the shared cache with the process's default Windows
                         // credentials.
-                        GlobalStuff.netCreds = System.Net.CredentialCache.DefaultCredentials as NetworkCredential;
+                        GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                         GlobalStuff.creds = new CredentialCache();
                         GlobalStuff.creds.Add(new Uri(url), "NTLM", GlobalStuff.netCreds);
                     }

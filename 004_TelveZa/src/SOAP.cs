@@ -52,7 +52,7 @@ namespace TelveZa
                     }
                     else
                     {
-                        GlobalStuff.netCreds = System.Net.CredentialCache.DefaultCredentials as System.Net.NetworkCredential;
+                        GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                         GlobalStuff.creds = new System.Net.CredentialCache();
                         GlobalStuff.creds.Add(new Uri(sURL), "NTLM", GlobalStuff.netCreds);
                     }
@@ -151,7 +151,7 @@ namespace TelveZa
                     }
                     else
                     {
-                        GlobalStuff.netCreds = System.Net.CredentialCache.DefaultCredentials as System.Net.NetworkCredential;
+                        GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                         GlobalStuff.creds = new System.Net.CredentialCache();
                         GlobalStuff.creds.Add(new Uri(sURL), "NTLM", GlobalStuff.netCreds);
                     }
@@ -393,7 +393,7 @@ namespace TelveZa
                     }
                     else
                     {
-                        GlobalStuff.netCreds = System.Net.CredentialCache.DefaultCredentials as System.Net.NetworkCredential;
+                        GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
                         GlobalStuff.creds = new System.Net.CredentialCache();
                         GlobalStuff.creds.Add(new Uri(sURL), "NTLM", GlobalStuff.netCreds);
                     }

@@ -1520,7 +1520,7 @@ namespace TelveZa
           }
           else
           {
-            GlobalStuff.netCreds = System.Net.CredentialCache.DefaultCredentials as NetworkCredential;
+            GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
             GlobalStuff.creds = new CredentialCache();
             GlobalStuff.creds.Add(new Uri(ws_service), "NTLM", (NetworkCredential)GlobalStuff.netCreds);
           }
@@ -1851,7 +1851,7 @@ namespace TelveZa
         }
         else
         {
-          GlobalStuff.netCreds = System.Net.CredentialCache.DefaultCredentials as NetworkCredential;
+          GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
           GlobalStuff.creds = new CredentialCache();
           GlobalStuff.creds.Add(new Uri(URLTOCACHE), "NTLM", (NetworkCredential)GlobalStuff.netCreds);
         }
@@ -1905,7 +1905,7 @@ namespace TelveZa
         }
         else
         {
-          GlobalStuff.netCreds = System.Net.CredentialCache.DefaultCredentials as NetworkCredential;
+          GlobalStuff.netCreds = GlobalStuff.DefaultNetCreds;
           GlobalStuff.creds = new CredentialCache();
           GlobalStuff.creds.Add(new Uri(URLTOCACHE), "NTLM", (NetworkCredential)GlobalStuff.netCreds);
         }

@@ -34,14 +34,17 @@ done
 curl -sf -o /dev/null "$server/exchangePAMWS/exchangePAMWS.asmx" || { echo "The archive server did not answer at $server" >&2; exit 1; }
 echo "Archive server: $server (log: $data/archive-server.log)"
 
-# The add-in reads these from HKEY_CURRENT_USER (Config.ReadBasicConfiguration); Mono keeps the
-# registry in ~/.mono/registry. MENUENABLED and TOOLBARENABLED (DWORD 1) are the installer's
+# The add-in reads these from HKEY_CURRENT_USER (Config.ReadBasicConfiguration) and compares the
+# servers with the machine's (HKEY_LOCAL_MACHINE), as the installer sets them; Mono keeps the
+# registry in ~/.mono/registry and /etc/mono/registry. MENUENABLED and TOOLBARENABLED (DWORD 1) are the installer's
 # defaults; without them the add-in hides its menu, ribbon groups and toolbar.
 SERVER="127.0.0.1:$port" CACHE="$data/cache" csharp -e '
     string key = @"HKEY_CURRENT_USER\SOFTWARE\Brabefen\PAM4Exchange Outlook Addin";
-    Microsoft.Win32.Registry.SetValue(key, "RETRIEVESERVER", Environment.GetEnvironmentVariable("SERVER"));
-    Microsoft.Win32.Registry.SetValue(key, "ARCHIVESERVER", Environment.GetEnvironmentVariable("SERVER"));
-    Microsoft.Win32.Registry.SetValue(key, "PROTOCOL", "http");
+    foreach (string k in new[] { key, key.Replace("HKEY_CURRENT_USER", "HKEY_LOCAL_MACHINE") }) {
+        Microsoft.Win32.Registry.SetValue(k, "RETRIEVESERVER", Environment.GetEnvironmentVariable("SERVER"));
+        Microsoft.Win32.Registry.SetValue(k, "ARCHIVESERVER", Environment.GetEnvironmentVariable("SERVER"));
+        Microsoft.Win32.Registry.SetValue(k, "PROTOCOL", "http");
+    }
     Microsoft.Win32.Registry.SetValue(key, "ADDINCACHE", Environment.GetEnvironmentVariable("CACHE"));
     Microsoft.Win32.Registry.SetValue(key, "MENUENABLED", 1);
     Microsoft.Win32.Registry.SetValue(key, "TOOLBARENABLED", 1);'

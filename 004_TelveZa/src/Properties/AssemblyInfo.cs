@@ -14,6 +14,7 @@ using System.Runtime.InteropServices;
 // The types Office calls (RibbonConnector, AddInUtilities and their interfaces) set ComVisible(true)
 // themselves; the others stay hidden from COM.
 [assembly: ComVisible(false)]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
 
 [assembly: AssemblyVersion("1.0.0.0")]
 [assembly: AssemblyFileVersion("1.0.0.0")]
