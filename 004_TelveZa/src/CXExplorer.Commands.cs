@@ -32,7 +32,17 @@ namespace TelveZa
         public int IDSelectedRetentionCategory
         {
             get { return _idSelectedRetentionCategory; }
-            set { _idSelectedRetentionCategory = value; }
+            set
+            {
+                _idSelectedRetentionCategory = value;
+                // The toolbar's combo shows the same choice: archiving reads the category from it.
+                if (cbbRetentionCategory != null && GlobalStuff.mAllServerSettings != null && GlobalStuff.mAllServerSettings.retentions != null)
+                {
+                    int index = GlobalStuff.mAllServerSettings.retentions.FindIndex(r => r.ID == value);
+                    if (index >= 0)
+                        cbbRetentionCategory.ListIndex = index + 1;
+                }
+            }
         }
 
         public CXExplorer(Explorer explorer)

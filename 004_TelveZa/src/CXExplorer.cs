@@ -1069,7 +1069,7 @@ namespace TelveZa
                 {
                     Logging.DebugMessage("It is a PamMessage, cannot be archived", Logging.MsgTypes.msgDebug, "CXExplorer.OnItemArchive");
                 }
-                Marshal.ReleaseComObject(oTempItem);
+                if (Marshal.IsComObject(oTempItem)) Marshal.ReleaseComObject(oTempItem);
                 oTempItem = null;
             }
             if(infoForm != null)
@@ -1206,7 +1206,7 @@ namespace TelveZa
                             {
                                 Logging.DebugMessage("It is not a PamMessage, cannot be restored", Logging.MsgTypes.msgDebug, "CXExplorer.OnItemRestore");
                             }
-                            Marshal.ReleaseComObject(oTempItem);
+                            if (Marshal.IsComObject(oTempItem)) Marshal.ReleaseComObject(oTempItem);
                             oTempItem = null;
                         }
                         if (infoForm != null)
@@ -1335,7 +1335,7 @@ namespace TelveZa
                 {
                     Logging.DebugMessage("It is not a PamMessage, cannot be deleted", Logging.MsgTypes.msgDebug, "CXExplorer.OnItemDelete");
                 }
-                Marshal.ReleaseComObject(oTempItem);
+                if (Marshal.IsComObject(oTempItem)) Marshal.ReleaseComObject(oTempItem);
                 oTempItem = null;
             }
             if (infoForm != null)

@@ -46,13 +46,23 @@ namespace OutlookHost
         public bool Visible(XElement e) { return Get<bool?>(e, "getVisible") ?? true; }
         public string Screentip(XElement e) { return Get<string>(e, "getScreentip"); }
 
-        public bool Enabled(string id) { return Enabled(Find(id)); }
-        public bool Visible(string id) { return Visible(Find(id)); }
+        // Office reads the tab's callbacks before those of its controls (and has drawn the tab
+        // before the user can use them).
+        public bool Enabled(string id) { DrawTab(Find(id)); return Enabled(Find(id)); }
+        public bool Visible(string id) { DrawTab(Find(id)); return Visible(Find(id)); }
+
+        void DrawTab(XElement e)
+        {
+            XElement tab = e.Ancestors(_ui.Name.Namespace + "tab").FirstOrDefault();
+            if (tab != null)
+                Visible(tab);
+        }
 
         /// <summary>A button's onAction.</summary>
         public void Click(string id)
         {
             XElement e = Find(id);
+            DrawTab(e);
             Call((string)e.Attribute("onAction"), Control(e));
         }
 
@@ -72,6 +82,7 @@ namespace OutlookHost
         public void Select(string id, int index)
         {
             XElement e = Find(id);
+            DrawTab(e);
             Call((string)e.Attribute("onAction"), Control(e), Items(e)[index].Key, index);
         }
 

@@ -160,6 +160,13 @@ namespace Tests.Harness
             return item;
         }
 
+        /// <summary>The server's record of an archived document (its versions' metadata), or null.</summary>
+        public string ArchivedDocument(string docId)
+        {
+            string file = Path.Combine(Dir, "archive", "documents", docId, "document.xml");
+            return File.Exists(file) ? File.ReadAllText(file) : null;
+        }
+
         /// <summary>Shows the folder in the explorer and selects the items, as the user does.</summary>
         public void Select(params Item[] items)
         {
