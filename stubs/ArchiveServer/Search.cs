@@ -143,7 +143,7 @@ namespace ArchiveServer
             string name = ((string)filter.Attribute("fieldname") ?? string.Empty).ToUpperInvariant();
             string value = (string)filter.Attribute("value") ?? string.Empty;
             string operation = ((string)filter.Attribute("operation") ?? string.Empty).ToUpperInvariant();
-            int bound = name.EndsWith("_FROM", StringComparison.Ordinal) ? 1 : name.EndsWith("_TO", StringComparison.Ordinal) ? -1 : 0;
+            int bound = name == "MESSAGE_FROM" ? 0 : name.EndsWith("_FROM", StringComparison.Ordinal) ? 1 : name.EndsWith("_TO", StringComparison.Ordinal) ? -1 : 0;
             string field = bound == 1 ? name.Substring(0, name.Length - 5) : bound == -1 ? name.Substring(0, name.Length - 3) : name;
             switch (field)
             {

@@ -1,0 +1,92 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MailStore;
+using Microsoft.Office.Interop.Outlook;
+using Tests.Harness;
+using TelveZa;
+using TelveZa.Forms;
+using Xunit;
+
+namespace Tests
+{
+    public partial class AddinJobs
+    {
+        // A6: the search window lists the one archived item holding the word, with its fields; a
+        // From filter that leaves it out lists none; showing the hit downloads its .msg.
+        [Fact]
+        public void A06_FullTextSearchListsTheArchivedHitAndOpensIt()
+        {
+            Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal));
+            Item hit = _h.NewItem(_h.Inbox, "IPM.Note", "Harbour report", "The lighthouse keeper counted the gannets.");
+            Item other = _h.NewItem(_h.Inbox, "IPM.Note", "Canteen menu", "Soup and bread on Monday.");
+            _h.Select(hit);
+            _h.Ui(() => _h.Ribbon.Click("btnArchive"));
+            _h.Select(other);
+            _h.Ui(() => _h.Ribbon.Click("btnArchive"));
+
+            _h.Ui(() => _h.Ribbon.Click("btnSearch"));
+            frmFullText form = _h.Ui(() => System.Windows.Forms.Application.OpenForms.OfType<frmFullText>().Single());
+            ListView results = (ListView)_h.Ui(() => form.Controls.Find("lvResult", true)[0]);
+            Button search = (Button)_h.Ui(() => form.Controls.Find("cmdSearch", true)[0]);
+            try
+            {
+                _h.Ui(() => form.Controls.Find("txtSearch", true)[0].Text = "gannets");
+                _h.Ui(() => search.PerformClick());
+                Assert.True(AddinHarness.WaitUntil(() => _h.Ui(() => search.Enabled && results.Items.Count > 0)), "hits");
+                string[] row = _h.Ui(() => results.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray());
+                Assert.Single(row);
+                Assert.StartsWith("Bob Baker|Harbour report|", row[0]);
+                Assert.EndsWith("|Inbox|", row[0]);
+
+                // Showing the hit downloads it (GetFile.aspx); Mono can't shell-open it, so the
+                // test opens the downloaded file as the shell would.
+                string[] before = Directory.GetFiles(GlobalStuff.mBasePath, "*.msg");
+                _h.Ui(() => results.Items[0].Selected = true);
+                _h.Ui(() => ((Button)form.Controls.Find("cmdShow", true)[0]).PerformClick());
+                string downloaded = Directory.GetFiles(GlobalStuff.mBasePath, "*_" + _h.Store.Root.FindItem(hit.EntryID).GetNamed("DOCID") + ".msg").Except(before).Single();
+                string subject = _h.Ui(() =>
+                {
+                    MailItem mail = (MailItem)_h.Host.Application.CreateItemFromTemplate(downloaded);
+                    _h.Host.Application.Inspectors.Open(mail).Close(OlInspectorClose.olDiscard);
+                    return mail.Subject;
+                });
+                Assert.Equal("Harbour report", subject);
+
+                _h.Ui(() => form.Controls.Find("txtFrom", true)[0].Text = "carol.cook@example.org");
+                _h.Ui(() => search.PerformClick());
+                Assert.True(AddinHarness.WaitUntil(() => _h.Ui(() => search.Enabled)), "filtered search done");
+                Assert.Equal(0, _h.Ui(() => results.Items.Count));
+            }
+            finally
+            {
+                _h.Ui(() => form.Close());
+            }
+        }
+
+        // A6: a server without full-text search (search type -1) gets the warning, no window.
+        [Fact]
+        public void A06_WithoutServerSearchTheWindowStaysClosed()
+        {
+            Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal));
+            string shown = null;
+            _h.Answer<Nornenia.UI.PamFormEx>(box =>
+            {
+                shown = string.Join("|", box.Controls.OfType<Label>().Select(l => l.Text));
+                box.DialogResult = DialogResult.OK;
+            });
+            int searchType = GlobalStuff.mAllServerSettings.SearchType;
+            try
+            {
+                _h.Ui(() => GlobalStuff.mAllServerSettings.SearchType = -1);
+                _h.Ui(() => _h.Ribbon.Click("btnSearch"));
+            }
+            finally
+            {
+                _h.Ui(() => GlobalStuff.mAllServerSettings.SearchType = searchType);
+            }
+            Assert.Equal(InternTxt.InternationalizeValue("622"), shown);
+            Assert.Empty(_h.Ui(() => System.Windows.Forms.Application.OpenForms.OfType<frmFullText>().ToList()));
+        }
+    }
+}
