@@ -25,7 +25,7 @@ namespace TelveZa
     private const int PR_MESSAGE_DELIVERY_TIME = 0x0E060040;
     private const int PR_LAST_MODIFICATION_TIME = 0x30080040;
 
-    private string _AddinGUID = "YOUR-ADDIN-GUID";
+    private string _AddinGUID = "658A47C7-FA91-4ee1-AE79-710886DD4F30";
 
     /// <summary>
     /// The synchronization worker thread.
@@ -651,7 +651,7 @@ namespace TelveZa
                   Array outerArray = (Array)XrowsArray;
 
                   // we got less than chunk size items
-                  if (chunk == chunkCount - 1)
+                  if ((chunk == chunkCount - 1) && (remain != 0))
                   {
                     chunkSize = remain;
                   }

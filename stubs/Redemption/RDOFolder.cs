@@ -72,8 +72,8 @@ namespace Redemption
         }
 
         /// <summary>
-        /// PR_SOURCE_KEY and PR_LONGTERM_ENTRYID_FROM_TABLE: the entry id's bytes;
-        /// PR_LAST_MODIFICATION_TIME: the creation time (a folder of the stand-in never changes).
+        /// PR_SOURCE_KEY and PR_LONGTERM_ENTRYID_FROM_TABLE: the entry id's bytes; PR_CREATION_TIME
+        /// and PR_LAST_MODIFICATION_TIME: the creation time (a folder of the stand-in never changes).
         /// Other properties are not kept for folders.
         /// </summary>
         public object get_Fields(int PropTag)
@@ -85,6 +85,7 @@ namespace Redemption
                 case Mapi.PR_SOURCE_KEY:
                 case Mapi.PR_LONGTERM_ENTRYID_FROM_TABLE:
                     return Mapi.EntryIdBytes(Folder.EntryID);
+                case Item.PR_CREATION_TIME:
                 case Mapi.PR_LAST_MODIFICATION_TIME:
                     return Folder.CreationTime.ToLocalTime();
                 default:

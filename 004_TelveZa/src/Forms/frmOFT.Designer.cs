@@ -598,6 +598,8 @@ namespace TelveZa.Forms
                     progress = this.CalculateProgress(notifyInfo.Sequence, notifyInfo.Action, System.Convert.ToInt32(this.ctrlActualFolder_lbl.Tag), lFolderCount);
                     if (progress > 100)
                         progress = 100;
+                    if (progress < 0)
+                        progress = 0;
 
                     if (ListViewSteps.Items.ContainsKey("step0") == false)
                     {
