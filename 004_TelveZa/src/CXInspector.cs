@@ -1714,7 +1714,7 @@ namespace TelveZa
         // logged.
         Logging.DebugMessage("Cannot set the flag!", Logging.MsgTypes.msgWarning, "XInspectorEventHandlers.OnForward");
       } finally {
-        if (fMail == null) {
+        if (fMail != null && Marshal.IsComObject(fMail)) {
             Marshal.ReleaseComObject(fMail);
         }
 
@@ -1722,7 +1722,8 @@ namespace TelveZa
 
         // The forward object handed in by Outlook is released here, so this process must not touch
         // it after OnForward returns.
-        Marshal.ReleaseComObject(Forward);
+        if (Marshal.IsComObject(Forward))
+          Marshal.ReleaseComObject(Forward);
         Forward = null;
       }
     }

@@ -503,7 +503,8 @@ namespace TelveZa
             {
                 if (o != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(o);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(o))
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(o);
                     o = null;
                 }
                 xInspector = null;
