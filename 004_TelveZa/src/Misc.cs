@@ -387,12 +387,12 @@ namespace TelveZa
                 // references are released after this so the template file is not held open.
                 oMail.Close(OlInspectorClose.olDiscard);
 
-                if (oMail != null)
+                if (oMail != null && System.Runtime.InteropServices.Marshal.IsComObject(oMail))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(oMail);
                     oMail = null;
                 }
-                if (oFormDescr != null)
+                if (oFormDescr != null && System.Runtime.InteropServices.Marshal.IsComObject(oFormDescr))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(oFormDescr);
                     oFormDescr = null;
@@ -421,12 +421,12 @@ namespace TelveZa
                 oFormDescr.PublishForm(OlFormRegistry.olPersonalRegistry);
                 oAppointment.Close(OlInspectorClose.olDiscard);
 
-                if (oAppointment != null)
+                if (oAppointment != null && System.Runtime.InteropServices.Marshal.IsComObject(oAppointment))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(oAppointment);
                     oAppointment = null;
                 }
-                if (oFormDescr != null)
+                if (oFormDescr != null && System.Runtime.InteropServices.Marshal.IsComObject(oFormDescr))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(oFormDescr);
                     oFormDescr = null;
@@ -455,12 +455,12 @@ namespace TelveZa
                 oFormDescr.PublishForm(OlFormRegistry.olPersonalRegistry);
                 oContact.Close(OlInspectorClose.olDiscard);
 
-                if (oContact != null)
+                if (oContact != null && System.Runtime.InteropServices.Marshal.IsComObject(oContact))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(oContact);
                     oContact = null;
                 }
-                if (oFormDescr != null)
+                if (oFormDescr != null && System.Runtime.InteropServices.Marshal.IsComObject(oFormDescr))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(oFormDescr);
                     oFormDescr = null;
@@ -489,12 +489,12 @@ namespace TelveZa
                 oFormDescr.PublishForm(OlFormRegistry.olPersonalRegistry);
                 oTask.Close(OlInspectorClose.olDiscard);
 
-                if (oTask != null)
+                if (oTask != null && System.Runtime.InteropServices.Marshal.IsComObject(oTask))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(oTask);
                     oTask = null;
                 }
-                if (oFormDescr != null)
+                if (oFormDescr != null && System.Runtime.InteropServices.Marshal.IsComObject(oFormDescr))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(oFormDescr);
                     oFormDescr = null;

@@ -121,6 +121,21 @@ namespace Tests.Harness
             }
         }
 
+        /// <summary>The next shown MessageBox.Show box (Mono's MessageBox.MessageBoxForm) is closed with the result.</summary>
+        public void AnswerMessageBox(DialogResult result)
+        {
+            lock (_answers)
+            {
+                _answers.Add(f =>
+                {
+                    if (f.GetType().Name != "MessageBoxForm" || !f.Visible)
+                        return false;
+                    f.DialogResult = result;
+                    return true;
+                });
+            }
+        }
+
         void AnswerDialogs()
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())

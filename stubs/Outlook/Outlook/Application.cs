@@ -252,7 +252,9 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
-    /// <summary>Publishing keeps the form in the personal forms list, personal-forms.txt in the mailbox root folder.</summary>
+    /// <summary>Publishing keeps the form in the personal forms list, personal-forms.txt in the mailbox root folder,
+    /// one form to a message class: the class of the standard form it is based on and the form's name
+    /// (IPM.Note + PamMessage = IPM.Note.PamMessage), as Outlook names a published form.</summary>
     sealed class ItemFormDescription : FormDescription
     {
         readonly StoreItem _item;
@@ -271,8 +273,9 @@ namespace Microsoft.Office.Interop.Outlook
                 throw new NotSupportedException("Only the personal forms library is kept here.");
             string file = Path.Combine(_item.Session.Root.Directory, "personal-forms.txt");
             List<string> lines = File.Exists(file) ? File.ReadAllLines(file).ToList() : new List<string>();
-            lines.RemoveAll(l => string.Equals(l.Split('\t')[0], DisplayName, StringComparison.OrdinalIgnoreCase));
-            lines.Add(DisplayName + "\t" + _item.MessageClass);
+            string messageClass = string.Join(".", _item.MessageClass.Split('.').Take(2)) + "." + DisplayName;
+            lines.RemoveAll(l => l.EndsWith("\t" + messageClass, StringComparison.OrdinalIgnoreCase));
+            lines.Add(DisplayName + "\t" + messageClass);
             File.WriteAllLines(file, lines);
         }
     }
