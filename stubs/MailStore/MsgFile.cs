@@ -41,7 +41,15 @@ namespace MailStore
                     msg.Attachments.Add(new MemoryStream(a.Data), a.FileName);
                 string dir = Path.GetDirectoryName(Path.GetFullPath(path));
                 Directory.CreateDirectory(dir);
-                msg.Save(path);
+                // Appointment, Task and Contact hide Email.Save with their own, which writes their class.
+                if (msg is MsgKit.Appointment)
+                    ((MsgKit.Appointment)msg).Save(path);
+                else if (msg is MsgKit.Task)
+                    ((MsgKit.Task)msg).Save(path);
+                else if (msg is MsgKit.Contact)
+                    ((MsgKit.Contact)msg).Save(path);
+                else
+                    msg.Save(path);
             }
         }
 

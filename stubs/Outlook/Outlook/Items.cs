@@ -37,7 +37,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         Item _item;
         DateTime _read;
-        bool _modified;
+        bool _modified, _closing;
         ItemEvents_10_OpenEventHandler _open;
         ItemEvents_10_CloseEventHandler _close;
         ItemEvents_10_WriteEventHandler _write;
@@ -168,9 +168,20 @@ namespace Microsoft.Office.Interop.Outlook
         /// <summary>Raises Close; unless cancelled, saves or drops the unsaved changes.</summary>
         internal bool CloseItem(OlInspectorClose saveMode)
         {
+            // A close asked for while the item's Close event runs is not started again, as in Outlook.
+            if (_closing)
+                return false;
             bool cancel = false;
-            if (_close != null)
-                _close(ref cancel);
+            _closing = true;
+            try
+            {
+                if (_close != null)
+                    _close(ref cancel);
+            }
+            finally
+            {
+                _closing = false;
+            }
             if (cancel)
                 return false;
             if (_modified && saveMode != OlInspectorClose.olDiscard)
