@@ -2021,7 +2021,8 @@ namespace TelveZa
       // CurrentItem returned a fresh COM reference, and it is released once the save is done so
       // Outlook can free the item.
       if (currItem != null) {
-        Marshal.ReleaseComObject(currItem);
+        if (Marshal.IsComObject(currItem))
+          Marshal.ReleaseComObject(currItem);
         currItem = null;
       }
 
