@@ -6,11 +6,14 @@ using System.Threading;
 using System.Windows.Forms;
 using AddinOfflineSync;
 using MailStore;
+using Microsoft.Office.Interop.Outlook;
 using Microsoft.Win32;
 using Tests.Harness;
 using TelveZa;
 using TelveZa.Forms;
 using Xunit;
+using Application = System.Windows.Forms.Application;
+using Folder = MailStore.Folder;
 
 namespace Tests
 {
@@ -59,6 +62,46 @@ namespace Tests
             string version2 = Path.Combine(_h.Dir, "archive", "documents", docId, "2.msg");
             Assert.True(File.Exists(version2), "version 2");
             Assert.Equal("The board met on Tuesday.", MsgFile.Load(version2, folder).Body);
+        }
+
+        // A7 with A10: with the server down, opening the shortcut of a synchronized folder takes
+        // the archived message from the cache: nothing is downloaded and no download error shows;
+        // the cached file opens as the shell opens the file the add-in starts.
+        [Fact]
+        public void A07_OpeningAShortcutWithTheServerDownTakesItFromTheCache()
+        {
+            Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal));
+            object shipped = TelveZa.Properties.Settings.Default["UseDirectMessageDownload"];
+            TelveZa.Properties.Settings.Default["UseDirectMessageDownload"] = true;
+            try
+            {
+                Folder folder = _h.Store.IpmRoot.CreateFolder("Travel");
+                Item item = _h.NewItem(folder, "IPM.Note", "Train tickets", "Seats 41 and 42 in coach 3.");
+                _h.Select(item);
+                _h.Ui(() => _h.Ribbon.Click("btnArchive"));
+                Item shortcut = _h.Store.Root.FindItem(item.EntryID);
+                string cached = Path.Combine(Path.GetDirectoryName(Synchronize(folder).DatFile), "M" + shortcut.GetNamed("DOCID") + ".msg");
+                string[] before = Directory.GetFiles(GlobalStuff.mBasePath, "*.msg");
+                _h.StopServer();
+                Assert.True(WaitForMode(GlobalStuff.AddinModes.Offline));
+
+                StoreItem window = _h.Ui(() => (StoreItem)_h.Host.Application.Session.GetItemFromID(shortcut.EntryID));
+                _h.Ui(() => _h.Host.Application.Inspectors.Open(window));
+
+                Assert.Empty(Directory.GetFiles(GlobalStuff.mBasePath, "*.msg").Except(before));
+                Assert.False(_h.Ui(() => Application.OpenForms.OfType<frmMessageBox>().Any()), "download error");
+                StoreItem opened = _h.Ui(() => (StoreItem)_h.Host.Application.CreateItemFromTemplate(cached));
+                _h.Ui(() => _h.Host.Application.Inspectors.Open(opened));
+                Assert.Equal("Train tickets", _h.Ui(() => opened.Subject));
+                _h.Ui(() => opened.Close(OlInspectorClose.olDiscard));
+                _h.Ui(() => window.Close(OlInspectorClose.olDiscard));
+            }
+            finally
+            {
+                TelveZa.Properties.Settings.Default["UseDirectMessageDownload"] = shipped;
+                _h.StartServer();
+            }
+            Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal));
         }
 
         // A13: with explicit offline settings and the search for new folders on, a reconnect

@@ -129,10 +129,11 @@ namespace TelveZa
             try
             {
                 Connect.Reconnect();
-                // "Synchronize when Outlook starts": one synchronization once the add-in is connected.
+                // "Synchronize when Outlook starts": one synchronization once the add-in is connected,
+                // started on the UI thread (this timer runs on a worker thread), as the ribbon starts it.
                 if (GlobalStuff.g_OFTAutosynchronize && GlobalStuff.mAddinRights.OfflineSync && GlobalStuff.mStatus.mAddinMode == GlobalStuff.AddinModes.Normal)
                 {
-                    OFT.StartOfflineSynchronization();
+                    GlobalStuff.frmListener.BeginInvoke(new System.Windows.Forms.MethodInvoker(OFT.StartOfflineSynchronization));
                 }
             }
             catch (Exception ex)
