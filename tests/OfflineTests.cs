@@ -53,6 +53,7 @@ namespace Tests
             string cached = Path.Combine(Path.GetDirectoryName(Synchronize(folder).DatFile), "M" + docId + ".msg");
             Assert.True(File.Exists(cached));
 
+            // The synchronization tells a changed file by its write time, to the second.
             Thread.Sleep(1100);
             Item edited = MsgFile.Load(cached, folder);
             edited.Body = "The board met on Tuesday.";
@@ -71,6 +72,7 @@ namespace Tests
         public void A07_OpeningAShortcutWithTheServerDownTakesItFromTheCache()
         {
             Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal));
+            // As shipped; the test sets it as A10's does (Mono does not read the tests' config here).
             object shipped = TelveZa.Properties.Settings.Default["UseDirectMessageDownload"];
             TelveZa.Properties.Settings.Default["UseDirectMessageDownload"] = true;
             try
