@@ -31,9 +31,9 @@ namespace Tests
         [Fact]
         public void A01_ConnectsGoesOfflineWithoutTheServerAndReconnects()
         {
-            Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal), "Normal mode");
-            Assert.True(_h.Ui(() => _h.Ribbon.Visible("MyTab")), "tab");
-            Assert.True(_h.Ui(() => _h.Ribbon.Enabled("btnSearch")), "search " + GlobalStuff.mAddinRights.FulltextSearch + " " + Connect.mActiveExp.mAddinModeX);
+            Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal));
+            Assert.True(_h.Ui(() => _h.Ribbon.Visible("MyTab")));
+            Assert.True(_h.Ui(() => _h.Ribbon.Enabled("btnSearch")));
             Assert.True(_h.Ui(() => _h.Ribbon.Enabled("btnOptions")));
 
             _h.StopServer();

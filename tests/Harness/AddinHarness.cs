@@ -73,6 +73,9 @@ namespace Tests.Harness
                 _thread.Start();
                 ready.WaitOne();
             }
+            // Mono's settings provider reads the test runner's own configuration, not the test
+            // domain's copy of TelveZa.dll.config: the shipped value is given here.
+            TelveZa.Properties.Settings.Default["UseDirectMessageDownload"] = true;
             Ui(() =>
             {
                 Host = new Host(MailDir);
