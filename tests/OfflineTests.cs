@@ -72,9 +72,6 @@ namespace Tests
         public void A07_OpeningAShortcutWithTheServerDownTakesItFromTheCache()
         {
             Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal));
-            // As shipped; the test sets it as A10's does (Mono does not read the tests' config here).
-            object shipped = TelveZa.Properties.Settings.Default["UseDirectMessageDownload"];
-            TelveZa.Properties.Settings.Default["UseDirectMessageDownload"] = true;
             try
             {
                 Folder folder = _h.Store.IpmRoot.CreateFolder("Travel");
@@ -100,7 +97,6 @@ namespace Tests
             }
             finally
             {
-                TelveZa.Properties.Settings.Default["UseDirectMessageDownload"] = shipped;
                 _h.StartServer();
             }
             Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal));

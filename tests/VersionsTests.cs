@@ -82,19 +82,9 @@ namespace Tests
             string docId = (string)shortcut.GetNamed("DOCID");
             string[] before = Downloads();
 
-            // Opening the shortcut downloads the archived task (UseDirectMessageDownload, as shipped;
-            // the test sets it as A10 does).
-            object shipped = TelveZa.Properties.Settings.Default["UseDirectMessageDownload"];
-            TelveZa.Properties.Settings.Default["UseDirectMessageDownload"] = true;
+            // Opening the shortcut downloads the archived task (UseDirectMessageDownload, as shipped).
             object window = _h.Ui(() => _h.Host.Application.Session.GetItemFromID(shortcut.EntryID));
-            try
-            {
-                _h.Ui(() => _h.Host.Application.Inspectors.Open(window));
-            }
-            finally
-            {
-                TelveZa.Properties.Settings.Default["UseDirectMessageDownload"] = shipped;
-            }
+            _h.Ui(() => _h.Host.Application.Inspectors.Open(window));
             CloseWindow(window);
 
             // Mono can't shell-open the download (COutsider.RunMSG fails), so DownloadAndProcess takes
