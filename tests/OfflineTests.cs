@@ -67,7 +67,7 @@ namespace Tests
 
         // A7 with A10: with the server down, opening the shortcut of a synchronized folder takes
         // the archived message from the cache: nothing is downloaded and no download error shows;
-        // the cached file opens as the shell opens the file the add-in starts.
+        // the cached message opens.
         [Fact]
         public void A07_OpeningAShortcutWithTheServerDownTakesItFromTheCache()
         {
@@ -79,7 +79,7 @@ namespace Tests
                 _h.Select(item);
                 _h.Ui(() => _h.Ribbon.Click("btnArchive"));
                 Item shortcut = _h.Store.Root.FindItem(item.EntryID);
-                string cached = Path.Combine(Path.GetDirectoryName(Synchronize(folder).DatFile), "M" + shortcut.GetNamed("DOCID") + ".msg");
+                Synchronize(folder);
                 string[] before = Directory.GetFiles(GlobalStuff.mBasePath, "*.msg");
                 _h.StopServer();
                 Assert.True(WaitForMode(GlobalStuff.AddinModes.Offline));
@@ -89,8 +89,7 @@ namespace Tests
 
                 Assert.Empty(Directory.GetFiles(GlobalStuff.mBasePath, "*.msg").Except(before));
                 Assert.False(_h.Ui(() => Application.OpenForms.OfType<frmMessageBox>().Any()), "download error");
-                StoreItem opened = _h.Ui(() => (StoreItem)_h.Host.Application.CreateItemFromTemplate(cached));
-                _h.Ui(() => _h.Host.Application.Inspectors.Open(opened));
+                StoreItem opened = LastOpened();
                 Assert.Equal("Train tickets", _h.Ui(() => opened.Subject));
                 _h.Ui(() => opened.Close(OlInspectorClose.olDiscard));
                 _h.Ui(() => window.Close(OlInspectorClose.olDiscard));

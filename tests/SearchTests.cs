@@ -39,18 +39,12 @@ namespace Tests
                 Assert.StartsWith("Bob Baker|Harbour report|", row[0]);
                 Assert.EndsWith("|Inbox|", row[0]);
 
-                // Showing the hit downloads it (GetFile.aspx); Mono can't shell-open it, so the
-                // test opens the downloaded file as the shell would.
-                string[] before = Directory.GetFiles(GlobalStuff.mBasePath, "*.msg");
+                // Showing the hit downloads it (GetFile.aspx) and opens it.
                 _h.Ui(() => results.Items[0].Selected = true);
                 _h.Ui(() => ((Button)form.Controls.Find("cmdShow", true)[0]).PerformClick());
-                string downloaded = Directory.GetFiles(GlobalStuff.mBasePath, "*_" + _h.Store.Root.FindItem(hit.EntryID).GetNamed("DOCID") + ".msg").Except(before).Single();
-                string subject = _h.Ui(() =>
-                {
-                    MailItem mail = (MailItem)_h.Host.Application.CreateItemFromTemplate(downloaded);
-                    _h.Host.Application.Inspectors.Open(mail).Close(OlInspectorClose.olDiscard);
-                    return mail.Subject;
-                });
+                StoreItem shown = LastOpened();
+                string subject = _h.Ui(() => shown.Subject);
+                CloseWindow(shown);
                 Assert.Equal("Harbour report", subject);
 
                 _h.Ui(() => form.Controls.Find("txtFrom", true)[0].Text = "carol.cook@example.org");

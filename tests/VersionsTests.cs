@@ -57,9 +57,8 @@ namespace Tests
             Assert.Equal("Lisbon trip", _h.Ui(() => list.Items[0].SubItems[2].Text));
             _h.Ui(() => list.Items[0].Selected = true);
 
-            string[] before = Downloads();
             ClickVersionsButton(form, "cmdDisplay");
-            StoreItem shown = OpenDownloaded(shortcut, before);
+            StoreItem shown = LastOpened();
             Assert.Equal(body, _h.Ui(() => shown.Body));
             Assert.Equal("READONLY", _h.Ui(() => XInspector.mSpecialInspectors.Single(x => x.Insp.CurrentItem == shown).InspectorType));
             CloseWindow(shown);
@@ -80,28 +79,9 @@ namespace Tests
             Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal));
             Item shortcut = ArchivedShortcutOf(_h.NewItem(_h.Store.IpmRoot.CreateFolder("Tasks"), "IPM.Task", "Budget review", "Go through the budget."));
             string docId = (string)shortcut.GetNamed("DOCID");
-            string[] before = Downloads();
-
-            // Opening the shortcut downloads the archived task (UseDirectMessageDownload, as shipped).
-            object window = _h.Ui(() => _h.Host.Application.Session.GetItemFromID(shortcut.EntryID));
-            _h.Ui(() => _h.Host.Application.Inspectors.Open(window));
+            object window;
+            StoreItem opened = OpenShortcut(shortcut, out window);
             CloseWindow(window);
-
-            // Mono can't shell-open the download (COutsider.RunMSG fails), so DownloadAndProcess takes
-            // back the variables it queued for the window; they are queued again as a successful
-            // start leaves them, and the file is opened as the shell would.
-            _h.Ui(() =>
-            {
-                string file = Directory.GetFiles(GlobalStuff.mBasePath, "*_" + docId + ".msg").Except(before).Single();
-                RDOMail rdo = (RDOMail)GlobalStuff.mRDOSession.GetMessageFromID(shortcut.EntryID, GlobalStuff.mMailboxStoreENTRYID, 0x10);
-                itemInfo info = URLUtils.CreateItemInfo(rdo, null, false);
-                XInspector.SetVariablesForNextNewInspector(null, "iMsgOPEN", 0, new InspectorProps
-                {
-                    DOCID = docId, LOCATIONID = info.LOCATIONID, MSGFilePath = file, FileLastModification = File.GetLastWriteTime(file),
-                    ShortcutURL = info.url, ShortcutENTRYID = shortcut.EntryID, ShortcutStoreID = GlobalStuff.mMailboxStoreENTRYID
-                }, info, rdo.Subject, rdo.ReceivedTime);
-            });
-            StoreItem opened = OpenDownloaded(shortcut, before);
             Assert.Equal("iMsgOPEN", _h.Ui(() => XInspector.mSpecialInspectors.Single(x => x.Insp.CurrentItem == opened).InspectorType));
 
             _h.Ui(() =>

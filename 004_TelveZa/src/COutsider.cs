@@ -218,7 +218,14 @@ namespace TelveZa
             try
             {
                 Logging.DebugMessage("Opening file = " + myFile, Logging.MsgTypes.msgDebug, "COutsider.RunMSG");
-                Process.Start(myFile);
+                // Mono's shell can't open a document, so there the running Outlook opens the file itself.
+                if (Type.GetType("Mono.Runtime") != null)
+                {
+                    object item = GlobalStuff.oApp.Session.OpenSharedItem(myFile);
+                    item.GetType().InvokeMember("Display", System.Reflection.BindingFlags.InvokeMethod | System.Reflection.BindingFlags.OptionalParamBinding, null, item, new object[0]);
+                }
+                else
+                    Process.Start(myFile);
                 return true;
             }
             catch (Exception e)

@@ -13,7 +13,16 @@ namespace TelveZa
       if (inspector != null)
       {
         ((Outlook.InspectorEvents_10_Event)inspector).Deactivate += Insp_Deactivate;
+        ((Outlook.InspectorEvents_10_Event)inspector).Close += Insp_Close;
       }
+    }
+
+    /// <summary>
+    /// A closed window leaves the list of special inspectors.
+    /// </summary>
+    private void Insp_Close()
+    {
+      XInspector.RemoveXInspector(this);
     }
 
     /// <summary>

@@ -143,6 +143,14 @@ namespace Microsoft.Office.Interop.Outlook
             return item == null ? null : Wrap(item);
         }
 
+        /// <summary>The item saved in a .msg file, as stored there; it has no entry id, and saving it writes the file.</summary>
+        public object OpenSharedItem(string Path)
+        {
+            StoreItem item = (StoreItem)Wrap(MsgFile.Load(Path, ((StoreFolder)GetDefaultFolder(OlDefaultFolders.olFolderDrafts)).Folder));
+            item.SharedFile = Path;
+            return item;
+        }
+
         /// <summary>Host: the folder of the entry id (as MailStore.Folder.EntryID), or null.</summary>
         public MAPIFolder GetFolderFromID(string EntryIDFolder)
         {

@@ -31,6 +31,7 @@ namespace Microsoft.Office.Interop.Outlook
         OlExchangeConnectionMode ExchangeConnectionMode { get; }
         MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType);
         object GetItemFromID(string EntryIDItem, object EntryIDStore = null);
+        object OpenSharedItem(string Path);
     }
 
     public interface Recipient
@@ -97,6 +98,7 @@ namespace Microsoft.Office.Interop.Outlook
         FormDescription FormDescription { get; }
         Inspector GetInspector { get; }
         void Close(OlInspectorClose SaveMode);
+        void Display(object Modal = null);
     }
 
     public interface MailItem : ItemCommon, ItemEvents_10_Event
@@ -204,9 +206,11 @@ namespace Microsoft.Office.Interop.Outlook
     public interface InspectorEvents_10_Event
     {
         event InspectorEvents_10_DeactivateEventHandler Deactivate;
+        event InspectorEvents_10_CloseEventHandler Close;
     }
 
     public delegate void InspectorEvents_10_DeactivateEventHandler();
+    public delegate void InspectorEvents_10_CloseEventHandler();
 
     public interface Inspectors : IEnumerable
     {

@@ -65,6 +65,9 @@ namespace Microsoft.Office.Interop.Outlook
         internal OutlookNameSpace Session { get; }
         internal OutlookInspector Inspector { get; set; }
 
+        /// <summary>The .msg file the item was opened from (OpenSharedItem); Save writes the item back to it.</summary>
+        internal string SharedFile { get; set; }
+
         /// <summary>The MailStore item, read again when its file changed and nothing here is unsaved.</summary>
         public object MAPIOBJECT { get { return Current; } }
 
@@ -150,10 +153,21 @@ namespace Microsoft.Office.Interop.Outlook
         void Store()
         {
             Item item = Current;
-            item.Save();
             _modified = false;
+            if (SharedFile != null)
+            {
+                MsgFile.Save(item, SharedFile);
+                return;
+            }
+            item.Save();
             _read = WriteTime(item);
             Session.Saved(this);
+        }
+
+        /// <summary>Opens the item in its inspector: NewInspector, then the item's Open.</summary>
+        public void Display(object Modal = null)
+        {
+            Session.Application.Inspectors.Open(this);
         }
 
         /// <summary>Closes the item's inspector, or the item itself when it has none.</summary>
@@ -218,6 +232,7 @@ namespace Microsoft.Office.Interop.Outlook
             item.ReceivedTime = DateTime.UtcNow;
             item.SetProperty(Item.PR_CLIENT_SUBMIT_TIME, item.ReceivedTime);
             item.MoveTo(((StoreFolder)Session.GetDefaultFolder(OlDefaultFolders.olFolderSentMail)).Folder);
+            SharedFile = null;
             Store();
             if (Inspector != null && Inspector.Shown)
                 Session.Application.Inspectors.Remove(Inspector);

@@ -200,6 +200,7 @@ namespace Microsoft.Office.Interop.Outlook
         internal void Remove(OutlookInspector inspector)
         {
             _list.Remove(inspector);
+            inspector.OnClose();
             _application.WindowClosed(inspector);
             if (Closed != null)
                 Closed(inspector);
@@ -209,6 +210,7 @@ namespace Microsoft.Office.Interop.Outlook
     public sealed class OutlookInspector : Inspector
     {
         readonly OutlookApplication _application;
+        InspectorEvents_10_CloseEventHandler _close;
 
         internal OutlookInspector(OutlookApplication application, StoreItem item)
         {
@@ -217,6 +219,7 @@ namespace Microsoft.Office.Interop.Outlook
         }
 
         public event InspectorEvents_10_DeactivateEventHandler Deactivate;
+        event InspectorEvents_10_CloseEventHandler InspectorEvents_10_Event.Close { add { _close += value; } remove { _close -= value; } }
 
         internal StoreItem Item { get; }
         internal bool Shown { get { return _application.Inspectors.Contains(this); } }
@@ -246,6 +249,12 @@ namespace Microsoft.Office.Interop.Outlook
         {
             if (Deactivate != null)
                 Deactivate();
+        }
+
+        internal void OnClose()
+        {
+            if (_close != null)
+                _close();
         }
     }
 }
