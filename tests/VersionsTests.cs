@@ -1,9 +1,7 @@
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MailStore;
 using Microsoft.Office.Interop.Outlook;
-using Redemption;
 using Tests.Harness;
 using TelveZa;
 using TelveZa.Forms;
