@@ -142,14 +142,51 @@ namespace InstallCertificate
 		override public void Rollback(IDictionary savedState)
 		{
 			base.Rollback(savedState);
+			RemoveCertificate();
 		}
 
 		/// <summary>
-		/// Nothing here removes the certificate, so it stays in both stores after uninstall.
+		/// Removes the certificate from both stores after uninstall.
 		/// </summary>
 		override public void Uninstall(IDictionary savedState)
 		{
 			base.Uninstall(savedState);
+			RemoveCertificate();
+		}
+
+		private void RemoveCertificate()
+		{
+			Stream stream = null;
+			X509Store store_root = null;
+			X509Store store_publisher = null;
+			try
+			{
+				stream = Assembly.GetAssembly(this.GetType()).GetManifestResourceStream(CERTIFICATE_PATH);
+				if (stream != null)
+				{
+					X509Certificate2 certificate = new X509Certificate2(new BinaryReader(stream).ReadBytes((int)stream.Length));
+					store_root = new X509Store(StoreName.Root, StoreLocation.LocalMachine);
+					store_root.Open(OpenFlags.ReadWrite);
+					store_root.Remove(certificate);
+					store_publisher = new X509Store("TrustedPublisher", StoreLocation.LocalMachine);
+					store_publisher.Open(OpenFlags.ReadWrite);
+					store_publisher.Remove(certificate);
+					Trace.WriteLine("InstallCertificate > Remove: OK");
+				}
+			}
+			catch (Exception error)
+			{
+				Trace.WriteLine("InstallCertificate > Error: The certificate could not be removed from the store, description:" + error.ToString());
+			}
+			finally
+			{
+				if(store_root != null)
+					store_root.Close();
+				if(store_publisher != null)
+					store_publisher.Close();
+				if(stream != null)
+					stream.Close();
+			}
 		}
 
         #endregion
