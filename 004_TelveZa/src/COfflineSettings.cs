@@ -359,9 +359,8 @@ namespace TelveZa
                     string pathToFolder = Path.Combine(mDefFolder, item.ID);
                     if (item.IsOffline)
                     {
-                        // Only folders with IsLimited set are trimmed here. A folder with only
-                        // IsDateLimited set is skipped.
-                        if (item.IsLimited && EnsureFolder(pathToFolder))
+                        // Only folders with IsLimited or IsDateLimited set are trimmed here.
+                        if ((item.IsLimited || item.IsDateLimited) && EnsureFolder(pathToFolder))
                         {
                             Logging.DebugMessage("Reducing folder: " + pathToFolder, Logging.MsgTypes.msgDebug, "COfflineSettings.ReduceFolderSizes");
                             
