@@ -921,20 +921,21 @@ namespace TelveZa
             {
                 if (mOfflineCache == null)
                 {
-                    mOfflineCache = new OfflineCache();
+                    OfflineCache newCache = new OfflineCache();
 
                     // With explicit offline settings, the folder list is read from
                     // FolderSettings.dat; otherwise it is read from OutlookSettings.dat. Both
                     // files are in the cache root.
                     if (GlobalStuff.mExplicitOfflineSettings)
                     {
-                        mOfflineCache.Initialize(System.IO.Path.Combine(GlobalStuff.mCurrentCache, "Default"), Path.Combine(GlobalStuff.mCurrentCache, "FolderSettings.dat"));
+                        newCache.Initialize(System.IO.Path.Combine(GlobalStuff.mCurrentCache, "Default"), Path.Combine(GlobalStuff.mCurrentCache, "FolderSettings.dat"));
                     }
                     else
                     {
-                        mOfflineCache.Initialize(System.IO.Path.Combine(GlobalStuff.mCurrentCache, "Default"), Path.Combine(GlobalStuff.mCurrentCache, "OutlookSettings.dat"));
+                        newCache.Initialize(System.IO.Path.Combine(GlobalStuff.mCurrentCache, "Default"), Path.Combine(GlobalStuff.mCurrentCache, "OutlookSettings.dat"));
                     }
 
+                    mOfflineCache = newCache;
                 }
 
                 mOfflineCache.Reload(false);
