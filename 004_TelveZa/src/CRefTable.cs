@@ -235,7 +235,8 @@ namespace TelveZa
                 return string.Empty;
             }
             // Get column value
-            string[] value = last_line_str.Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
+            string[] value = (last_line_str ?? string.Empty).Split(delimiters, StringSplitOptions.RemoveEmptyEntries);
+            if (value.Length < iColumnPos) return string.Empty;
             return value[iColumnPos - 1];
 
         } // GetColumnValue
