@@ -1517,12 +1517,13 @@ namespace TelveZa
 
         /// <summary>
         /// Names are matched without regard to case and the first match wins. When nothing matches,
-        /// the previous ID is kept.
+        /// the ID falls back to 0, which means the configured server setting.
         /// </summary>
         public void cbbRetentionCategory_Change(Office.CommandBarComboBox Ctrl)
         {
             try
             {
+                _idSelectedRetentionCategory = 0;
                 foreach (retentionCategory x in GlobalStuff.mAllServerSettings.retentions)
                 {
                     if (String.Compare(x.Name, cbbRetentionCategory.Text, true) == 0)
