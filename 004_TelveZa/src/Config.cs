@@ -33,8 +33,8 @@ namespace TelveZa
             try
             {
                 // The lookup order is the current user, then the old current-user path, then the
-                // local machine. A value found at the old path is deleted there, but it is not
-                // copied over, so the next call falls through to the local machine.
+                // local machine. A value found at the old path is copied to the current-user path
+                // and deleted there.
                 object RegValue = Registry.GetValue(GlobalStuff.RegistryHives.HKEY_CURRENT_USER + reg_path, "DebugLevel", null);
                 if (RegValue == null)
                 {
@@ -45,6 +45,7 @@ namespace TelveZa
                     }
                     else
                     {
+                        Registry.SetValue(GlobalStuff.RegistryHives.HKEY_CURRENT_USER + reg_path, "DebugLevel", RegValue);
                         DeleteRegistryKey("DebugLevel", reg_old_path);
                     }
                 }
@@ -176,7 +177,7 @@ namespace TelveZa
         {
             // This follows the same lookup chain as ReadArchiveServer: user, then machine, then
             // the old user path, then the X server name. When the value comes from the old path,
-            // it is returned but not copied to the new path.
+            // it is returned and copied to the new path.
             object retrieveServer;
 
             if (bLocalMachine)
@@ -202,6 +203,7 @@ namespace TelveZa
                         }
                         else
                         {
+                            Registry.SetValue(GlobalStuff.RegistryHives.HKEY_CURRENT_USER + reg_path, "RETRIEVESERVER", retrieveServer);
                             DeleteRegistryKey("RETRIEVESERVER", reg_old_path);
                         }
                     }
@@ -245,8 +247,8 @@ namespace TelveZa
             }
             else
             {
-                // When a value is found in the old location, it is deleted there without being
-                // rewritten to the current-user path. The value returned is still used for this
+                // When a value is found in the old location, it is copied to the current-user
+                // path and deleted there. The value returned is still used for this
                 // session.
                 retrieveServer = Registry.GetValue(GlobalStuff.RegistryHives.HKEY_CURRENT_USER + reg_path, "ARCHIVESERVER", null);
                 if (retrieveServer == null)
@@ -262,6 +264,7 @@ namespace TelveZa
                         }
                         else
                         {
+                            Registry.SetValue(GlobalStuff.RegistryHives.HKEY_CURRENT_USER + reg_path, "ARCHIVESERVER", retrieveServer);
                             DeleteRegistryKey("ARCHIVESERVER", reg_old_path);
                         }
 
@@ -293,7 +296,7 @@ namespace TelveZa
                         RegValue = Registry.GetValue(GlobalStuff.RegistryHives.HKEY_LOCAL_MACHINE + reg_path, "PROTOCOL", null);
                         if (RegValue == null)
                         {
-                            // Unlike the two server readers, this moves a value found at the old
+                            // Like the two server readers, this moves a value found at the old
                             // path into the new path before deleting it from the old one.
                             RegValue = Registry.GetValue(GlobalStuff.RegistryHives.HKEY_CURRENT_USER + reg_old_path, "PROTOCOL", null);
                             if (RegValue != null)
