@@ -612,7 +612,7 @@ namespace TelveZa.Forms
                             // The start date comes back in the invariant MM/dd/yyyy pattern. Six
                             // days are added to reach the Sunday of that week before it is
                             // reformatted for the upper bound.
-                            valueForResult = GetPropertyValue(ref operationField, "On or before", Convert.ToDateTime(valueForResult).AddDays(6).ToString(dateXMLPattern, DateTimeFormatInfo.InvariantInfo));
+                            valueForResult = GetPropertyValue(ref operationField, "On or before", DateTime.ParseExact(valueForResult, dateXMLPattern, DateTimeFormatInfo.InvariantInfo).AddDays(6).ToString(dateFormat, Thread.CurrentThread.CurrentCulture));
                             filterTo.SetAttribute("fieldname", operationField);
                             filterTo.SetAttribute("value", valueForResult);
                             filterTo.SetAttribute("operation", operationForXml);
@@ -1186,7 +1186,8 @@ namespace TelveZa.Forms
 
                 // Excess width is taken back one pixel at a time, walking backwards. Only columns
                 // wider than both their content and header minimum give up pixels.
-                while (restWidth < 0)
+                int idleSteps = 0;
+                while (restWidth < 0 && idleSteps++ < lvResult.Columns.Count)
                 {
                     actualColumnIndex = (actualColumnIndex + lvResult.Columns.Count - 1) % lvResult.Columns.Count;
                     if (actualColumnIndex == lvwColumnSorter.SortColumn)
@@ -1195,12 +1196,14 @@ namespace TelveZa.Forms
                         {
                             tmpList[actualColumnIndex]--;
                             restWidth++;
+                            idleSteps = 0;
                         }
                     }
                     else if (tmpList[actualColumnIndex] > columnsMaxWidth[actualColumnIndex] && tmpList[actualColumnIndex] > columnsMaxHeaderWidth[actualColumnIndex])
                     {
                         tmpList[actualColumnIndex]--;
                         restWidth++;
+                        idleSteps = 0;
                     }
                 }
 
@@ -1846,7 +1849,10 @@ namespace TelveZa.Forms
                             subItem1.Text = item.Attributes["value"].InnerText;
                             if (item.Attributes["value_tag"] != null)
                             {
-                                subItem1.Tag = item.Attributes["value_tag"].InnerText;
+                                // The unit and number are rebuilt from the displayed value, e.g.
+                                // "1,536.5 MB", because the saved tag holds only text.
+                                int unitPos = subItem1.Text.LastIndexOf(' ');
+                                subItem1.Tag = new Field(subItem1.Text.Substring(unitPos + 1), decimal.Parse(subItem1.Text.Substring(0, unitPos)).ToString());
                             }
 
                             listItem.SubItems.Add(subItem1);
