@@ -268,7 +268,7 @@ namespace TelveZa.Forms
             {
                 if (!GlobalStuff.mExplicitOfflineSettings)
                 {
-                    Close();
+                    return false;
                 }
 
                 var settings = new COfflineSettings();
