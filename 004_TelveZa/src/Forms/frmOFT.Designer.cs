@@ -905,8 +905,8 @@ namespace TelveZa.Forms
             }
 
             this.CancelBtn.Text = InternTxt.InternationalizeValue("765");
-            // close automatically form after synchronization, if not check pin
-            if (!ischeckPin)
+            // close automatically form after synchronization, if not check pin and no errors were listed
+            if (ListViewErrors.Items.Count == 0 && !ischeckPin)
                 this.CloseForm();
         }
 
