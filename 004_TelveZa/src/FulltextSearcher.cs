@@ -62,7 +62,7 @@ namespace TelveZa
             {
                 // The old FullText call is used when the caller forces it, or when the server is
                 // not above 4.3 and SearchType is 0. Every other case uses AWFulltextSearch.
-                if (useOldFullTextMethod || (!GlobalStuff.IsServerVersionHigher43 && GlobalStuff.mAllServerSettings.SearchType == 0))
+                if (useOldFullTextMethod || (!GlobalStuff.IsServerVersionHigher43 && GlobalStuff.mAllServerSettings != null && GlobalStuff.mAllServerSettings.SearchType == 0))
                     results = GetSearchResultsFromFullText(MBXID, query, resCount, GlobalStuff.mConnectedServer, out searchText);
                 else
                     results = GetSearchResultsFromAwFullText(MBXID, query, AdditionalSearchParams, resCount, GlobalStuff.mConnectedServer, out searchText);
@@ -83,7 +83,7 @@ namespace TelveZa
                     {
                         if (GlobalStuff.mBalancer.IsServerOK(server))
                         {
-                            if (useOldFullTextMethod || (!GlobalStuff.IsServerVersionHigher43 && GlobalStuff.mAllServerSettings.SearchType == 0))
+                            if (useOldFullTextMethod || (!GlobalStuff.IsServerVersionHigher43 && GlobalStuff.mAllServerSettings != null && GlobalStuff.mAllServerSettings.SearchType == 0))
                                 results = GetSearchResultsFromFullText(MBXID, query, resCount, server, out searchText);
                             else
                                 results = GetSearchResultsFromAwFullText(MBXID, query, AdditionalSearchParams, resCount, server, out searchText);
@@ -112,7 +112,7 @@ namespace TelveZa
                     {
                         if (GlobalStuff.mBalancer.IsServerOK(server))
                         {
-                            if (useOldFullTextMethod || (!GlobalStuff.IsServerVersionHigher43 && GlobalStuff.mAllServerSettings.SearchType == 0))
+                            if (useOldFullTextMethod || (!GlobalStuff.IsServerVersionHigher43 && GlobalStuff.mAllServerSettings != null && GlobalStuff.mAllServerSettings.SearchType == 0))
                                 results = GetSearchResultsFromFullText(MBXID, query, resCount, server, out searchText);
                             else
                                 results = GetSearchResultsFromAwFullText(MBXID, query, AdditionalSearchParams, resCount, server, out searchText);
@@ -697,13 +697,13 @@ namespace TelveZa
                 while (fechedAll == false && searchResultCount < 100)
                 {
                     if (lowerExaUri.EndsWith("/xml?"))
-                        request = exaUri + "_q=" + query;
+                        request = exaUri + "_q=" + Uri.EscapeDataString(query);
                     else if (lowerExaUri.EndsWith("/xml"))
-                        request = exaUri + "?_q=" + query;
+                        request = exaUri + "?_q=" + Uri.EscapeDataString(query);
                     else if (lowerExaUri.EndsWith("/"))
-                        request = exaUri + "_q=" + query;
+                        request = exaUri + "_q=" + Uri.EscapeDataString(query);
                     else
-                        request = exaUri + "/_q=" + query;
+                        request = exaUri + "/_q=" + Uri.EscapeDataString(query);
 
                     // _s is the offset of the first hit requested, for example 0 on the first page
                     // and 10 after a page whose end was 9.
