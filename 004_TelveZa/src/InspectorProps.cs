@@ -22,9 +22,14 @@ namespace TelveZa
     public bool IsCloseParent;
     public bool IsSaveAsPressed;
 
+    public InspectorProps()
+    {
+      this.Class_Initialize();
+    }
+
     /// <summary>
-    /// C# never calls this automatically, and it is private, so a new instance keeps default values
-    /// (null strings, LOCATIONID 0, IsReadOnly false) unless this runs.
+    /// Called from the constructor, so a new instance starts with these values rather than defaults
+    /// (null strings, LOCATIONID 0, IsReadOnly false).
     /// </summary>
     private void Class_Initialize()
     {
