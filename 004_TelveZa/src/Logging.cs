@@ -139,16 +139,27 @@ namespace TelveZa
                     
                     // If we don't have secondary message prefix, then log message without it (will be provided in the message at least).
                     System.Diagnostics.Trace.WriteLine(OutputMessagePrefix + "[" + msgType + "] " + msgText);
-                    // Every message type, including msgError, is written to log4net at Debug
-                    // level. Only the trace output shows the actual type.
-                    Log.Debug(msgText);
+                    // Every message type is written to log4net at the level matching its type.
+                    WriteLog(msgType, msgText);
                 }
                 else
                 {
                     // Log messages with secondary prefix
                     System.Diagnostics.Trace.WriteLine(OutputMessagePrefix + "[" + msgType + "] " + secondaryPrefix + OutputMessageDelimiter + msgText);
-                    Log.Debug("[" + secondaryPrefix + "]\t" + msgText);
+                    WriteLog(msgType, "[" + secondaryPrefix + "]\t" + msgText);
                 }                
+            }
+        }
+
+        private static void WriteLog(MsgTypes msgType, string text)
+        {
+            switch (msgType)
+            {
+                case MsgTypes.msgError: Log.Error(text); break;
+                case MsgTypes.msgWarning: Log.Warn(text); break;
+                case MsgTypes.msgLog:
+                case MsgTypes.msgInformation: Log.Info(text); break;
+                default: Log.Debug(text); break;
             }
         }
 
