@@ -179,7 +179,7 @@ namespace TelveZa
                     Logging.DebugMessage("# DOCID convert #: " + docID, Logging.MsgTypes.msgDebug, "MAIN.GetDOCIDFromItem");
                     // Only a ';' after the first character causes the value to be cut.
                     if (docID.IndexOf(";") > 0)
-                        return docID.Substring(0, docID.IndexOf(";")-1);
+                        return docID.Substring(0, docID.IndexOf(";"));
                     return (docID);
                 }
 
@@ -671,7 +671,8 @@ namespace TelveZa
                             nrQuotaReached = nrQuotaReached + 1; //count the number of quotas
                             cResult = cResult + InternTxt.txtQuotaReached + Environment.NewLine + result.Text.Replace("\n", "\r\n") +
                                   Environment.NewLine + Environment.NewLine;
-                            return;
+                            i = itemList.Count;
+                            break;
                         case Errors.AddinErrors.WrongMessageClass:
                             Logging.DebugMessage("WrongMessageClass error was returned", Logging.MsgTypes.msgDebug, "MAIN.ArchiveItemList");
 
