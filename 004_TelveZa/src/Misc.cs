@@ -628,6 +628,8 @@ namespace TelveZa
         /// </summary>
         private static bool DownloadOneForm(string url, string location, out string errMsg)
         {
+            WebResponse fileResponse = null;
+            FileStream fs = null;
             try
             {
                 if (File.Exists(location))
@@ -667,13 +669,13 @@ namespace TelveZa
                 requestFile.CookieContainer = responseCookies;
 
                 // Get response
-                WebResponse fileResponse = requestFile.GetResponse();
+                fileResponse = requestFile.GetResponse();
                 Logging.DebugMessage("Form was downloaded from the URL: " + url, Logging.MsgTypes.msgDebug, 
                     "Misc.DownloadOneForm");
 
                 // Process data
                 Stream sF = fileResponse.GetResponseStream();
-                var fs = File.Open(location, FileMode.Create, FileAccess.Write, FileShare.None);
+                fs = File.Open(location, FileMode.Create, FileAccess.Write, FileShare.None);
                 var d = new BinaryReader(sF);
                 var w = new BinaryWriter(fs);
                 long iLen = 0;
@@ -725,6 +727,18 @@ namespace TelveZa
                 Logging.DebugMessage("Failed to download forms from the URL: " + url + " Exception: " +
                     Logging.FormatError(ex), Logging.MsgTypes.msgError, "Misc.DownloadOneForm");
                 errMsg = Logging.FormatError(ex);
+                try
+                {
+                    // Closing the file and the response also releases the readers and streams
+                    // that wrap them.
+                    if (fs != null)
+                        fs.Close();
+                    if (fileResponse != null)
+                        fileResponse.Close();
+                }
+                catch
+                {
+                }
                 return false;
             }
         } // DownloadOneForm
