@@ -123,6 +123,10 @@ namespace TelveZa
                 return false;
             }
 
+            try
+            {
+            // The cache may not be set yet when Office asks for visibility first.
+            if (_cxExp == null) { _cxExp = FindCXExplorer(GlobalStuff.ActiveExplorer); }
             switch (control.Id)
             {
                 case "grArchive": return grArchive_GetVisible();
@@ -164,6 +168,14 @@ namespace TelveZa
                 // Any ID not listed here is visible by default. A new control that should be
                 // hidden needs its own case.
                 default: return true;
+            }
+            }
+            catch (System.Exception e)
+            {
+                // Without a matching explorer wrapper the control is hidden instead of throwing
+                // into Office.
+                Trace.WriteLine(e.ToString());
+                return false;
             }
         }
 
