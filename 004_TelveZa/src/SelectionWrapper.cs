@@ -95,9 +95,9 @@ namespace TelveZa
             }
             finally
             {                
-                // forwardMI is null when Forward is not a MailItem; in that case only Forward is
-                // released.
-                if (forwardMI != null)
+                // forwardMI is null when Forward is not a MailItem, and the same wrapper when it
+                // is; in both cases only Forward is released.
+                if (forwardMI != null && !object.ReferenceEquals(forwardMI, Forward))
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(forwardMI);
                 forwardMI = null;
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(Forward);
