@@ -91,6 +91,15 @@ namespace TelveZa
 
             }
 
+            foreach (string key in other.FolderSettings.Keys)
+            {
+                if (!this.FolderSettings.ContainsKey(key))
+                {
+                    b = false;
+                    _folderSettingsChanged = true;
+                }
+            }
+
             return b;
         }
 
