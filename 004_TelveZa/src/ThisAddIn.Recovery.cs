@@ -375,7 +375,7 @@ namespace TelveZa
                     _sync.AddMAPIFolder(entryId, myFolder);
                     // The recursion is depth-first: a folder is added before its subfolders. An
                     // exception at any depth ends the loop of every enclosing call, so the folders
-                    // after it are not added and no error reaches the caller.
+                    // after it are not added and the error is passed on to the caller.
                     AddMAPIFoldersRecursively(myFolder);
                 }
             }
@@ -383,6 +383,7 @@ namespace TelveZa
             {
                 Logging.DebugMessage("Exception: " + Logging.FormatError(ex), Logging.MsgTypes.msgError,
                                      "BackgroundSync.AddMAPIFoldersRecursively");
+                throw;
             }
         }
 
