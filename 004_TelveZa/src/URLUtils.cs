@@ -485,7 +485,8 @@ namespace TelveZa
                                 // With a null or empty disabled list, neither branch applies and
                                 // the location falls through to its server settings. The same
                                 // happens for an enabled location without its own owner entry.
-                                if (GlobalStuff.mAllServerSettings.PFDisabledLocations != null &&
+                                if (GlobalStuff.mAllServerSettings != null &&
+                                    GlobalStuff.mAllServerSettings.PFDisabledLocations != null &&
                                     GlobalStuff.mAllServerSettings.PFDisabledLocations.Count > 0 &&
                                     !GlobalStuff.mAllServerSettings.PFDisabledLocations.Contains(iLoc))
                                 {
@@ -500,7 +501,8 @@ namespace TelveZa
                                         }
                                     }
                                 }
-                                else if (GlobalStuff.mAllServerSettings.PFDisabledLocations != null && 
+                                else if (GlobalStuff.mAllServerSettings != null &&
+                                    GlobalStuff.mAllServerSettings.PFDisabledLocations != null && 
                                     GlobalStuff.mAllServerSettings.PFDisabledLocations.Count > 0 &&
                                     GlobalStuff.mAllServerSettings.PFDisabledLocations.Contains(iLoc))
                                 {
@@ -524,13 +526,13 @@ namespace TelveZa
                     {
                         // Check for default Location. If messages are stored with the default location,
                         // the master owner is chosen.
-                        if (iinfo.LOCATIONID == GlobalStuff.mDefaultLocationID && GlobalStuff.mAllServerSettings.PFOwner != -1)
+                        if (iinfo.LOCATIONID == GlobalStuff.mDefaultLocationID && GlobalStuff.mAllServerSettings != null && GlobalStuff.mAllServerSettings.PFOwner != -1)
                         {
                             iinfo.MBXID = GlobalStuff.mAllServerSettings.PFOwner;
                             bFound = true;
                         }
                         // Next, the per-location owner for the item's location is tried.
-                        if (!bFound && GlobalStuff.mAllServerSettings.PFOwners != null &&
+                        if (!bFound && GlobalStuff.mAllServerSettings != null && GlobalStuff.mAllServerSettings.PFOwners != null &&
                             GlobalStuff.mAllServerSettings.PFOwners.Count > 0)
                         {
                             var oPfSetting = GlobalStuff.mAllServerSettings.GetPFOwnerByLocationID(iinfo.LOCATIONID);
