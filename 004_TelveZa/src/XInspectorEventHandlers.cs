@@ -283,7 +283,7 @@ namespace TelveZa
                     xInsp.InspectorParent.InspectorFlags |= (long)XInspector.XInspectorFlags.PARENT_PROPERTY_CHANGED;
                 }
 
-                xInsp.InspectorFlags |= (long)XInspector.XInspectorFlags.PARENT_PROPERTY_CHANGED;
+                xInsp.InspectorFlags |= (long)XInspector.XInspectorFlags.MODIFIED;
 
                 // This is set only after all checks pass, so blocked and read-only writes never
                 // count as saves.
