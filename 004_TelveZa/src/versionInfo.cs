@@ -14,7 +14,7 @@ namespace TelveZa
     /// field.
     /// </summary>
     [XmlRoot("versionInfo")]
-    class versionInfo
+    public class versionInfo
     {
         public string PamID;
         public string From;
