@@ -167,6 +167,8 @@ namespace TelveZa
             // This base address is what the authentication dialog receives if the failure happens
             // before the cached address is computed.
             String url_with_auth = server.Protocol + "://" + server.ServerName + "/exchangePAMWS";            
+            HttpWebResponse myHttpWebResponse = null;
+            FileStream outputStream = null;
             try
             {
                 // The time prefix keeps repeated downloads of the same DOCID from overwriting each
@@ -265,7 +267,7 @@ namespace TelveZa
                 Logging.DebugMessage("Local path     = " + GlobalStuff.mBasePath, Logging.MsgTypes.msgDebug, "DownloadStuff.HTTPDownloadEx");
                 Logging.DebugMessage("Download server= " + server.Protocol + "://" + server.ServerName, Logging.MsgTypes.msgDebug, "DownloadStuff.HTTPDownloadEx");
 
-                HttpWebResponse myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse();
+                myHttpWebResponse = (HttpWebResponse)myHttpWebRequest.GetResponse();
                 
                 Stream responseStream = myHttpWebResponse.GetResponseStream();
                 //local file name
@@ -285,7 +287,7 @@ namespace TelveZa
                     Logging.DebugMessage("Failed to create temp directory: " + GlobalStuff.mBasePath + " Exception >> " + Logging.FormatError(ex), Logging.MsgTypes.msgError, "DownloadStuff.HTTPDownloadEx");
                 }
                 //create work file
-                FileStream outputStream = File.Open(_locFname, FileMode.Create, FileAccess.Write, FileShare.None);
+                outputStream = File.Open(_locFname, FileMode.Create, FileAccess.Write, FileShare.None);
                 BinaryReader br = new BinaryReader(responseStream);
                 BinaryWriter bw = new BinaryWriter(outputStream);
                 long sizeDownloaded = 0;
@@ -344,6 +346,15 @@ namespace TelveZa
                 cancelled = false;
                 return "";
 
+            }
+            finally
+            {
+                // Closing the file and the response also releases the readers and streams that
+                // wrap them.
+                if (outputStream != null)
+                    outputStream.Close();
+                if (myHttpWebResponse != null)
+                    myHttpWebResponse.Close();
             }
         }
     }//endof class DownloadStuff

@@ -1829,6 +1829,8 @@ namespace TelveZa
       string downloadHost = "";
       cancelled = false;
       string URLTOCACHE = "";
+      HttpWebResponse res = null;
+      FileStream fs = null;
 
       try
       {
@@ -1864,7 +1866,7 @@ namespace TelveZa
         req.Headers.Add("REQUESTSESSION", requestSession);
 
 
-        HttpWebResponse res = (HttpWebResponse)req.GetResponse();
+        res = (HttpWebResponse)req.GetResponse();
         Stream rsp = res.GetResponseStream();
         StreamReader rspr = new StreamReader(rsp);
         string response = rspr.ReadToEnd();
@@ -1926,7 +1928,7 @@ namespace TelveZa
         rsp = res.GetResponseStream();
 
         string viewFilePath = Path.Combine(currentCachePath, localFile);
-        FileStream fs = File.Open(viewFilePath, FileMode.Create, FileAccess.Write, FileShare.None);
+        fs = File.Open(viewFilePath, FileMode.Create, FileAccess.Write, FileShare.None);
         BinaryReader reader = new BinaryReader(rsp);
         BinaryWriter writer = new BinaryWriter(fs);
 
@@ -1983,6 +1985,14 @@ namespace TelveZa
       {
         TraceWriter.Write(this, "DownloadMessage", "Failed to download file from the archive server: " + ex.ToString());
         return -1;
+      }
+      finally
+      {
+        // Closing the file and the response also releases the readers and streams that wrap them.
+        if (fs != null)
+          fs.Close();
+        if (res != null)
+          res.Close();
       }
     }
     #endregion
