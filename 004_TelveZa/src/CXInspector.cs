@@ -1714,7 +1714,7 @@ namespace TelveZa
         // logged.
         Logging.DebugMessage("Cannot set the flag!", Logging.MsgTypes.msgWarning, "XInspectorEventHandlers.OnForward");
       } finally {
-        if (fMail != null && Marshal.IsComObject(fMail)) {
+        if (fMail != null && !object.ReferenceEquals(fMail, Forward) && Marshal.IsComObject(fMail)) {
             Marshal.ReleaseComObject(fMail);
         }
 
