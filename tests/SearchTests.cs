@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using MailStore;
 using Microsoft.Office.Interop.Outlook;
@@ -54,6 +55,80 @@ namespace Tests
             finally
             {
                 _h.Ui(() => form.Close());
+            }
+        }
+
+        // A6: a search saved with a size row loads again and runs with that row; last week's
+        // upper bound holds under a day-first culture, so a mail from this week is left out.
+        [Fact]
+        public void A06_ASavedSearchWithASizeRowLoadsAndRunsAndLastWeekEndsOnSunday()
+        {
+            Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal));
+            Item hit = _h.NewItem(_h.Inbox, "IPM.Note", "Tide tables", "The puffins came back in April.");
+            _h.Select(hit);
+            _h.Ui(() => _h.Ribbon.Click("btnArchive"));
+
+            _h.Ui(() => _h.Ribbon.Click("btnSearch"));
+            frmFullText form = _h.Ui(() => System.Windows.Forms.Application.OpenForms.OfType<frmFullText>().Single());
+            System.Func<string, Control> find = name => form.Controls.Find(name, true)[0];
+            ListView results = (ListView)_h.Ui(() => find("lvResult"));
+            ListView rows = (ListView)_h.Ui(() => find("listView_Advanced"));
+            Button search = (Button)_h.Ui(() => find("cmdSearch"));
+            System.Action<string, string> choose = (fieldKey, operationKey) =>
+            {
+                ComboBox field = (ComboBox)find("cmb_Field");
+                field.SelectedIndex = field.Items.Cast<Field>().ToList().FindIndex(f => f.Key == fieldKey);
+                ComboBox operation = (ComboBox)find("cmbOperation");
+                operation.SelectedIndex = operation.Items.Cast<Field>().ToList().FindIndex(f => f.Key == operationKey);
+            };
+            string file = System.IO.Path.Combine(_h.Dir, "search.xml");
+            System.Globalization.CultureInfo culture = _h.Ui(() => System.Threading.Thread.CurrentThread.CurrentCulture);
+            try
+            {
+                _h.Ui(() =>
+                {
+                    // The advanced search opens with its plus sign, on the tab with the rows.
+                    typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(find("picBoxAdSearch"), new object[] { System.EventArgs.Empty });
+                    Control page = rows;
+                    while (!(page is TabPage))
+                        page = page.Parent;
+                    ((TabControl)page.Parent).SelectedTab = (TabPage)page;
+                    find("txtSearch").Text = "puffins";
+                    choose("Message Size", "Less");
+                    ((NumericUpDown)find("num_fieldValue")).Value = 1;
+                    ComboBox unit = (ComboBox)find("cmb_size");
+                    unit.SelectedIndex = unit.Items.IndexOf("MB");
+                    ((Button)find("btn_addField")).PerformClick();
+                });
+                _h.AnswerFileDialog(file);
+                _h.Ui(() => ((Button)find("saveBtn")).PerformClick());
+                _h.Ui(() => rows.Items.Clear());
+                _h.AnswerFileDialog(file);
+                _h.Ui(() => ((Button)find("loadBtn")).PerformClick());
+                Assert.Equal(1, _h.Ui(() => rows.Items.Count));
+
+                _h.Ui(() => search.PerformClick());
+                Assert.True(AddinHarness.WaitUntil(() => _h.Ui(() => search.Enabled && results.Items.Count > 0)), "hits");
+                Assert.Equal("Tide tables", _h.Ui(() => results.Items.Cast<ListViewItem>().Single().SubItems[1].Text));
+
+                _h.Ui(() =>
+                {
+                    rows.Items.Clear();
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                    choose("Received", "Last week");
+                    ((Button)find("btn_addField")).PerformClick();
+                    search.PerformClick();
+                });
+                Assert.True(AddinHarness.WaitUntil(() => _h.Ui(() => search.Enabled)), "last week's search done");
+                Assert.Equal(0, _h.Ui(() => results.Items.Count));
+            }
+            finally
+            {
+                _h.Ui(() =>
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                    form.Close();
+                });
             }
         }
 

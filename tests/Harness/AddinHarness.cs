@@ -139,6 +139,24 @@ namespace Tests.Harness
             }
         }
 
+        /// <summary>The next shown file dialog (Mono's CommonDialog.DialogForm) gets the path typed as its file name, then Open or Save.</summary>
+        public void AnswerFileDialog(string path)
+        {
+            lock (_answers)
+            {
+                _answers.Add(f =>
+                {
+                    if (f.GetType().Name != "DialogForm" || !f.Visible)
+                        return false;
+                    Func<Control, IEnumerable<Control>> all = null;
+                    all = c => c.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(all(child)));
+                    all(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                    ((Button)f.AcceptButton).PerformClick();
+                    return true;
+                });
+            }
+        }
+
         void AnswerDialogs()
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
