@@ -8,7 +8,7 @@ namespace Tests
     public class InstallCertificateTests
     {
         [Fact]
-        public void InstallAddsTheEmbeddedCertificateToRootAndTrustedPublisher()
+        public void InstallAddsTheEmbeddedCertificateToRootAndTrustedPublisherAndUninstallRemovesIt()
         {
             X509Certificate2 certificate;
             using (Stream stream = typeof(InstallCertificate.InstallCertificate).Assembly.GetManifestResourceStream("InstallCertificate.Brabefen_Public.cer"))
@@ -23,6 +23,11 @@ namespace Tests
 
                 Assert.True(IsIn(StoreName.Root.ToString(), certificate));
                 Assert.True(IsIn("TrustedPublisher", certificate));
+
+                new InstallCertificate.InstallCertificate().Uninstall(new Hashtable());
+
+                Assert.False(IsIn(StoreName.Root.ToString(), certificate));
+                Assert.False(IsIn("TrustedPublisher", certificate));
             }
             finally
             {
