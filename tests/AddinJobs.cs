@@ -1,5 +1,6 @@
 using System.IO;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Tests.Harness;
 using TelveZa;
 using Xunit;
@@ -43,6 +44,45 @@ namespace Tests
 
             _h.StartServer();
             Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal));
+        }
+
+        // A1: a server configured only at the old user path is moved to the user's path, so the
+        // next start still finds it.
+        [Fact]
+        public void A01_AServerSetOnlyAtTheOldPathMovesToTheUsersPath()
+        {
+            string user = "HKEY_CURRENT_USER" + Config.reg_path, machine = "HKEY_LOCAL_MACHINE" + Config.reg_path, old = "HKEY_CURRENT_USER" + Config.reg_old_path;
+            string server = "127.0.0.1:" + _h.Port;
+            string[] names = { "ARCHIVESERVER", "RETRIEVESERVER" };
+            _h.Ui(() =>
+            {
+                try
+                {
+                    foreach (string name in names)
+                    {
+                        Registry.CurrentUser.OpenSubKey(Config.reg_path.TrimStart('\\'), true).DeleteValue(name);
+                        Registry.LocalMachine.OpenSubKey(Config.reg_path.TrimStart('\\'), true).DeleteValue(name);
+                        Registry.SetValue(old, name, server);
+                    }
+
+                    Assert.Equal(server, Config.ReadArchiveServer(false));
+                    Assert.Equal(server, Config.ReadRetrieveServer(false));
+
+                    foreach (string name in names)
+                    {
+                        Assert.Equal(server, Registry.GetValue(user, name, null));
+                        Assert.Null(Registry.GetValue(old, name, null));
+                    }
+                }
+                finally
+                {
+                    foreach (string name in names)
+                    {
+                        Registry.SetValue(user, name, server);
+                        Registry.SetValue(machine, name, server);
+                    }
+                }
+            });
         }
 
         // A15: Outlook exits: the add-in's forms are closed, Redemption is logged off and the
