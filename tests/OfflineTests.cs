@@ -40,9 +40,10 @@ namespace Tests
         }
 
         // A7: a cached message changed on disk (the user edited the downloaded file) is uploaded
-        // by the next synchronization as a new version of its document.
+        // by the next synchronization as a new version of its document; when the server refuses
+        // the version, the progress window stays open with the error listed.
         [Fact]
-        public void A07_SynchronizationUploadsAChangedCachedFileAsANewVersion()
+        public void A07_SynchronizationUploadsAChangedCachedFileAsANewVersionAndListsARefusal()
         {
             Assert.True(WaitForMode(GlobalStuff.AddinModes.Normal));
             Folder folder = _h.Store.IpmRoot.CreateFolder("Minutes");
@@ -63,6 +64,26 @@ namespace Tests
             string version2 = Path.Combine(_h.Dir, "archive", "documents", docId, "2.msg");
             Assert.True(File.Exists(version2), "version 2");
             Assert.Equal("The board met on Tuesday.", MsgFile.Load(version2, folder).Body);
+
+            string rights = Path.Combine(_h.Dir, "archive", "rights.xml");
+            string allowed = File.ReadAllText(rights);
+            try
+            {
+                File.WriteAllText(rights, allowed.Replace("Create version=TRUE", "Create version=FALSE"));
+                Thread.Sleep(1100);
+                edited.Body = "The board met on Wednesday.";
+                MsgFile.Save(edited, cached);
+                _h.Ui(() => _h.Ribbon.Click("btnSynchronization"));
+                Assert.True(AddinHarness.WaitUntil(() => !GlobalStuff.g_Outsider.SynchronizationRunning(), 60), "synchronization ends");
+                Thread.Sleep(500);
+                Assert.True(_h.Ui(() => GlobalStuff.mOFTForm != null && ((ListView)GlobalStuff.mOFTForm.Controls.Find("ListViewErrors", true)[0]).Items.Count > 0), "the window lists the error");
+            }
+            finally
+            {
+                File.WriteAllText(rights, allowed);
+                _h.Ui(() => GlobalStuff.mOFTForm?.Close());
+            }
+            Assert.False(File.Exists(Path.Combine(_h.Dir, "archive", "documents", docId, "3.msg")));
         }
 
         // A7 with A10: with the server down, opening the shortcut of a synchronized folder takes
