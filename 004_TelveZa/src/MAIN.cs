@@ -26,7 +26,7 @@ namespace TelveZa
     internal static class MAIN
     {
 
-        private static Dictionary<int, WebConnectionParameters> _myFunnyCache = null;
+        private static Dictionary<int, WebConnectionParameters> _archiveServerByLocation = null;
         private static Dictionary<int, ServerSettings> _myServerSettingsCache = null;
 
         public static bool ServerAvailable(WebConnectionParameters server)
@@ -626,9 +626,9 @@ namespace TelveZa
             {
                 // The server cache lives for one batch only: it is cleared at the start so that a
                 // server picked earlier, which may have become unreachable since, is not reused.
-                if(_myFunnyCache!=null && _myFunnyCache.Count>0)
+                if(_archiveServerByLocation!=null && _archiveServerByLocation.Count>0)
                 {
-                    _myFunnyCache.Clear();
+                    _archiveServerByLocation.Clear();
                 }
             
                 for (int i = 0; i < itemList.Count; i++)
@@ -764,9 +764,9 @@ namespace TelveZa
             frmProgress p = new frmProgress(Resources.restore_big, Resources.restore);
             p.Init(txt, itemList.Count);
 
-            if (_myFunnyCache != null && _myFunnyCache.Count > 0)
+            if (_archiveServerByLocation != null && _archiveServerByLocation.Count > 0)
             {
-                _myFunnyCache.Clear();
+                _archiveServerByLocation.Clear();
             }
 
 
@@ -813,18 +813,18 @@ namespace TelveZa
         {
             // Caches the accessible archive server per location; a null result is cached too, so a
             // location with no reachable server is not looked up again until the cache is cleared.
-            if(_myFunnyCache==null)
+            if(_archiveServerByLocation==null)
             {
-                _myFunnyCache = new Dictionary<int, WebConnectionParameters>();
+                _archiveServerByLocation = new Dictionary<int, WebConnectionParameters>();
             }
-            if (_myFunnyCache.ContainsKey(locationID))
+            if (_archiveServerByLocation.ContainsKey(locationID))
             {
-                return _myFunnyCache[locationID];
+                return _archiveServerByLocation[locationID];
             }
             else
             {
                 WebConnectionParameters server = GlobalStuff.mBalancer.FindAccessibleArchiveServer(locationID);
-                _myFunnyCache.Add(locationID, server);
+                _archiveServerByLocation.Add(locationID, server);
                 return (server);
             }
         }
@@ -899,9 +899,9 @@ namespace TelveZa
             frmProgress p = new frmProgress(Resources.delete_big, Resources.delete);
             p.Init(txt, itemList.Count);
 
-            if (_myFunnyCache != null && _myFunnyCache.Count > 0)
+            if (_archiveServerByLocation != null && _archiveServerByLocation.Count > 0)
             {
-                _myFunnyCache.Clear();
+                _archiveServerByLocation.Clear();
             }
 
             int i = 0;
