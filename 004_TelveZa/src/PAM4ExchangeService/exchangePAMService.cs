@@ -1,6 +1,6 @@
 // Client proxy of the exchangePAMWS web service (SOAP 1.1, document/literal, wrapped), in the form
 // wsdl.exe generates: only the methods and request types the add-in calls. The event-args classes
-// are the ones Reference.2.cs's delegates name.
+// are the ones CompletedEventHandlers.cs's delegates name.
 namespace TelveZa.PAM4ExchangeService {
     using System;
     using System.Web.Services;

@@ -16,7 +16,7 @@ namespace Microsoft.Office.Core
 
     public enum MsoBarPosition { msoBarTop = 1 }
 
-    /// <summary>Named by a using alias in Forms/1._SearchForSaveName.cs; nothing uses its members.</summary>
+    /// <summary>Named by a using alias in Forms/Field.cs; nothing uses its members.</summary>
     public enum MsoCommandBarControlType { }
 
     public delegate void _CommandBarButtonEvents_ClickEventHandler(CommandBarButton Ctrl, ref bool CancelDefault);
