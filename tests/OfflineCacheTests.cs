@@ -91,14 +91,14 @@ namespace Tests
         }
 
         [Fact]
-        public void InvalidateMessageMovesTheFileTimeOfTheDocidOnOneSecondAndSavesIt()
+        public void InvalidateMessageMovesTheFileTimeOfTheEntryIDOnOneSecondAndSavesIt()
         {
             OfflineCache cache = Load();
 
-            Assert.False(cache.InvalidateMessage("E1", ""));
-            Assert.True(cache.InvalidateMessage("101", ""));
-            Assert.True(cache.InvalidateMessage(GuidDocid, "00BB"));
-            Assert.False(cache.InvalidateMessage("101", "00BB"));
+            Assert.False(cache.InvalidateMessage("101", ""));
+            Assert.True(cache.InvalidateMessage("E1", ""));
+            Assert.True(cache.InvalidateMessage("E3", "00BB"));
+            Assert.False(cache.InvalidateMessage("E1", "00BB"));
 
             OfflineCache reloaded = Load();
             Assert.Equal(FileTime.AddSeconds(1), reloaded.FindDOCID("101", "").FileModificationDate);

@@ -196,7 +196,7 @@ namespace AddinOfflineSync
         }
 
         /// <summary>
-        /// The entryID argument is matched against DOCID rather than EntryID.
+        /// The entryID argument is matched against EntryID, as in FindMessage.
         /// </summary>
         public bool InvalidateMessage(string entryID, string folderID)
         {
@@ -205,7 +205,7 @@ namespace AddinOfflineSync
                 // Search my entryID in all cache folders
                 foreach (CacheFolder f in _cacheFolder.Values)
                 {
-                    CacheItemInfoEx ci = f.FindByDOCID(entryID);
+                    CacheItemInfoEx ci = f.FindByID(entryID);
                     if (ci != null)
                     {
                         DateTime dt = ci.FileLastModification;
@@ -226,7 +226,7 @@ namespace AddinOfflineSync
                 if (_cacheFolder.ContainsKey(folderID))
                 {
                     CacheFolder f = _cacheFolder[folderID];
-                    CacheItemInfoEx ci = f.FindByDOCID(entryID);
+                    CacheItemInfoEx ci = f.FindByID(entryID);
                     if (ci != null)
                     {
                         ci.FileLastModification = ci.FileLastModification.AddSeconds(1);
