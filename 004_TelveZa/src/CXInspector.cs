@@ -428,9 +428,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_taskRequestUpdateItem_Write(ref bool Cancel)
     {
-      // Cancel is passed by value, so whatever the shared handler decides cannot cancel Outlook's
-      // write.
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -505,7 +503,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_taskRequestDeclineItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -580,7 +578,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_taskRequestAcceptItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -655,7 +653,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_taskRequestItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -730,7 +728,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_taskItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -805,7 +803,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_reportItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -880,7 +878,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_remoteItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -956,7 +954,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_postItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -1080,7 +1078,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_meetingItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -1156,7 +1154,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_journalItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -1231,7 +1229,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_documentItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -1307,7 +1305,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_distListItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -1383,7 +1381,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_contactItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -1458,7 +1456,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_appointmentItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>
@@ -1582,7 +1580,7 @@ namespace TelveZa
     /// <param name="Cancel">if set to <c>true</c> [cancel].</param>
     private void g_mailItem_Write(ref bool Cancel)
     {
-      XInspectorEventHandlers.OnWrite(this, Cancel);
+      XInspectorEventHandlers.OnWrite(this, ref Cancel);
     }
 
     /// <summary>

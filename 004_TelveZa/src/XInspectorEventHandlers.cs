@@ -243,7 +243,7 @@ namespace TelveZa
             /// </summary>
             /// <param name="xInsp"></param>
             /// <param name="Cancel"></param>
-            public static void OnWrite(CXInspector xInsp, bool Cancel)
+            public static void OnWrite(CXInspector xInsp, ref bool Cancel)
             {
                 Logging.DebugMessage("[" + xInsp.InspectorID + "]", Logging.MsgTypes.msgDebug, "XInspectorEventHandlers.OnWrite");
                 
