@@ -529,6 +529,9 @@ namespace TelveZa.Forms
 
         private void mnuRestore_Click(object sender, EventArgs e)
         {
+            // The same rights and location check as the Replace button, which shows it.
+            if (!cmdReplace.Enabled)
+                return;
             try
             {
                 string docID = SelectedItemInfo.DOCID;
@@ -761,9 +764,12 @@ namespace TelveZa.Forms
 
                  // Any excess is taken back one pixel at a time, walking the columns backwards.
                  // Only columns above both of their minimums give up a pixel.
-                 while (r < 0)
+                 // A full round in which no column could give a pixel ends the loop.
+                 int untouched = 0;
+                 while (r < 0 && untouched < lvVersions.Columns.Count)
                  {
                      actualColumnIndex = (actualColumnIndex + lvVersions.Columns.Count - 1) % lvVersions.Columns.Count;
+                     untouched++;
 
                      if (actualColumnIndex == lvwColumnSorter.SortColumn)
                      {
@@ -771,6 +777,7 @@ namespace TelveZa.Forms
                          {
                              vt[actualColumnIndex]--;
                              r++;
+                             untouched = 0;
                          }
                      }
 
@@ -780,6 +787,7 @@ namespace TelveZa.Forms
                          {
                              vt[actualColumnIndex]--;
                              r++;
+                             untouched = 0;
                          }
                      }
                   }
