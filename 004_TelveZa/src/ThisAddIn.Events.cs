@@ -230,11 +230,12 @@ namespace TelveZa
                     receivedDate = inspectorMailItem.ReceivedTime;
                     messageClass = inspectorMailItem.MessageClass;
                     props = inspectorMailItem.UserProperties;
-                    // The typed reference is released here; inspectorItem is released again in
-                    // finally, since the cast and the object variable are separate references.
+                    // The cast gives the same wrapper as inspectorItem, so it is released once here
+                    // and inspectorItem is cleared for finally.
                     if (Marshal.IsComObject(inspectorMailItem))
                         Marshal.ReleaseComObject(inspectorMailItem);
                     inspectorMailItem = null;
+                    inspectorItem = null;
                 }
                 else if (inspectorItem is Outlook.AppointmentItem)
                 {
@@ -247,6 +248,7 @@ namespace TelveZa
                     if (Marshal.IsComObject(inspectorMailItem))
                         Marshal.ReleaseComObject(inspectorMailItem);
                     inspectorMailItem = null;
+                    inspectorItem = null;
                 }
                 else if (inspectorItem is Outlook.TaskItem)
                 {
@@ -259,6 +261,7 @@ namespace TelveZa
                     if (Marshal.IsComObject(inspectorMailItem))
                         Marshal.ReleaseComObject(inspectorMailItem);
                     inspectorMailItem = null;
+                    inspectorItem = null;
                 }
                 else if (inspectorItem is Outlook.ContactItem)
                 {
@@ -271,6 +274,7 @@ namespace TelveZa
                     if (Marshal.IsComObject(inspectorMailItem))
                         Marshal.ReleaseComObject(inspectorMailItem);
                     inspectorMailItem = null;
+                    inspectorItem = null;
                 }
                 else if (inspectorItem is Outlook.PostItem)
                 {
@@ -283,6 +287,7 @@ namespace TelveZa
                     if (Marshal.IsComObject(inspectorMailItem))
                         Marshal.ReleaseComObject(inspectorMailItem);
                     inspectorMailItem = null;
+                    inspectorItem = null;
                 }
 
                 Logging.DebugMessage("Message class: " + messageClass, Logging.MsgTypes.msgDebug, "Connect.Inspectors_NewInspector");
@@ -560,13 +565,13 @@ namespace TelveZa
                 return;
             }
 
+            // The completion handler is added once, to a new checker; the checker is only
+            // recreated after OnFinish sets it to null.
             if (mOutlookWebChecker == null)
             {
                 mOutlookWebChecker = new BackgroundWeb();
+                mOutlookWebChecker.OnFinish += new BackgroundWeb.OnFinishEventHandler(mOutlookWebChecker_OnFinish);
             }
-            // The completion handler is added on every tick; the checker is only recreated after
-            // OnFinish sets it to null.
-            mOutlookWebChecker.OnFinish += new BackgroundWeb.OnFinishEventHandler(mOutlookWebChecker_OnFinish);
 
             if (GlobalStuff.mConnectedServer == null)
             {

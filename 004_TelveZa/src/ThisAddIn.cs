@@ -105,12 +105,12 @@ namespace TelveZa
                     // 5000 ms. The handler stops the timer on its first tick, so Reconnect runs
                     // once per start.
                     _addinStarter = new System.Timers.Timer(5000);
+                    _addinStarter.Elapsed += new System.Timers.ElapsedEventHandler(AddinStarter_Elapsed);
                 }
                 else
                 {
                     _addinStarter.Stop();
                 }
-                _addinStarter.Elapsed += new System.Timers.ElapsedEventHandler(AddinStarter_Elapsed);
                 _addinStarter.Start();
             }
             catch (Exception ex)
