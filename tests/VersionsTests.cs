@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using MailStore;
 using Microsoft.Office.Interop.Outlook;
@@ -62,6 +63,15 @@ namespace Tests
             CloseWindow(shown);
 
             ClickVersionsButton(form, "cmdCreate");
+
+            // Without restore rights the context menu's replace entry, like the Replace button, does nothing.
+            ToolStripItem replace = _h.Ui(() => ((ContextMenuStrip)typeof(FrmVersions).GetField("contextMenu_Chat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Items[2]);
+            _h.Ui(() => { GlobalStuff.mAddinRights.Restore = false; list.Items[0].Selected = false; list.Items[0].Selected = true; });
+            _h.Ui(() => form.BeginInvoke((MethodInvoker)replace.PerformClick));
+            frmRestore asked = _h.Ui(() => System.Windows.Forms.Application.OpenForms.OfType<frmRestore>().FirstOrDefault());
+            _h.Ui(() => { asked?.Close(); GlobalStuff.mAddinRights.Restore = true; });
+            Assert.Null(asked);
+            Assert.Same(form, GlobalStuff.frmVer);
             ClickVersionsButton(form, "cmdCancel");
 
             Item created = _h.Inbox.Items.Single(i => i.Subject == "Lisbon trip" && i.MessageClass == "IPM.Note");
@@ -82,9 +92,19 @@ namespace Tests
             CloseWindow(window);
             Assert.Equal("iMsgOPEN", _h.Ui(() => XInspector.mSpecialInspectors.Single(x => x.Insp.CurrentItem == opened).InspectorType));
 
+            // Without the right to create versions a plain save is cancelled: the file stays as it was.
+            string file = (string)typeof(StoreItem).GetProperty("SharedFile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(opened);
             _h.Ui(() =>
             {
+                GlobalStuff.mAddinRights.CreateVersion = false;
                 opened.Body = "Go through the budget and the forecast.";
+                opened.Save();
+                GlobalStuff.mAddinRights.CreateVersion = true;
+            });
+            Assert.DoesNotContain("forecast", MsgFile.Load(file, _h.Inbox).Body);
+
+            _h.Ui(() =>
+            {
                 opened.Save();
                 opened.Close(OlInspectorClose.olSave);
             });
